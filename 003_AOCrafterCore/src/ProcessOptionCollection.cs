@@ -1,0 +1,173 @@
+namespace AOCrafter.Core
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Windows.Forms;
+    using Zenvodor.Data.AO;
+    using Zenvodor.Utilities;
+
+    public class ProcessOptionCollection : List<ProcessOption>
+    {
+        /// <summary>
+        /// At 8 or more options, items are grouped into submenus by shared name prefix.
+        /// </summary>
+        public ContextMenuStrip CreateMenu(int ql)
+        {
+            if (base.Count >= 8)
+            {
+                return this.CreateGroupedMenu(ql);
+            }
+            return this.CreateFlatMenu(ql);
+        }
+
+        private ContextMenuStrip CreateFlatMenu(int ql)
+        {
+            ContextMenuStrip strip = new ContextMenuStrip();
+            foreach (ProcessOption option in this)
+            {
+                strip.Items.Add(CreateMenuItem(option, ql));
+            }
+            return strip;
+        }
+
+        private static ToolStripMenuItem CreateMenuItem(ProcessOption option, int ql)
+        {
+            ItemRef ref2 = option.Item.GetItemRef(ql);
+            ItemInfo info = ItemParser.Interpolate(ref2);
+            Zenvodor.Data.AO.Icon icon = Zenvodor.Data.AO.Icon.Load(info.Attributes[AttributeKey.Icon]);
+            ToolStripMenuItem item = new ToolStripMenuItem(info.Name);
+            if (icon != null)
+            {
+                item.Image = icon.Image;
+            }
+            item.Tag = option;
+            return item;
+        }
+
+        /// <summary>
+        /// Starts with a prefix length limit of 3 and retries, each time above the last group
+        /// prefix length, while at most one group forms. It stops when the group count does not
+        /// change.
+        /// </summary>
+        private ContextMenuStrip CreateGroupedMenu(int ql)
+        {
+            ContextMenuStrip result;
+            int limit = 3;
+            int num2 = 0;
+            do
+            {
+                int num3;
+                int num4;
+                result = this.CreateGroupedMenu(ql, limit, out num3, out num4);
+                if (num2 == num3)
+                {
+                    break;
+                }
+                num2 = num3;
+                if (num4 > 0)
+                {
+                    limit = num4 + 1;
+                }
+                Application.DoEvents();
+            }
+            while (num2 <= 1);
+            // A group holding a single entry turns back into a plain entry, keeping its text, icon
+            // and option.
+            foreach (ToolStripMenuItem item in result.Items)
+            {
+                if (item.DropDownItems.Count == 1)
+                {
+                    ToolStripMenuItem item2 = item.DropDownItems[0] as ToolStripMenuItem;
+                    if (item2 != null)
+                    {
+                        item.Text = item2.Text;
+                        item.Image = item2.Image;
+                        item.Tag = item2.Tag;
+                        item.DropDownItems.Clear();
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// groupLen is the length of the group key used for the last option, or 0 when there are no
+        /// options.
+        /// </summary>
+        private ContextMenuStrip CreateGroupedMenu(int ql, int limit, out int groupCount, out int groupLen)
+        {
+            ContextMenuStrip strip = new ContextMenuStrip();
+            Dictionary<string, ToolStripMenuItem> groups = new Dictionary<string, ToolStripMenuItem>();
+            string item = null;
+            foreach (ProcessOption option in this)
+            {
+                ToolStripMenuItem menuItem = CreateMenuItem(option, ql);
+                item = GetGroup(menuItem.Text, groups, limit);
+                if (string.IsNullOrEmpty(item))
+                {
+                    strip.Items.Add(menuItem);
+                }
+                else
+                {
+                    SetGroup(menuItem.Text, groups, ref item, strip);
+                    groups[item].DropDownItems.Add(menuItem);
+                }
+                Application.DoEvents();
+            }
+            groupCount = groups.Count;
+            groupLen = (item != null) ? item.Length : 0;
+            return strip;
+        }
+
+        /// <summary>
+        /// Finds a group whose key shares a trimmed prefix longer than limit with text. The group
+        /// is renamed to that shorter prefix. When nothing matches, text itself becomes a candidate
+        /// key.
+        /// </summary>
+        private static string GetGroup(string text, Dictionary<string, ToolStripMenuItem> groups, int limit)
+        {
+            foreach (string str in groups.Keys)
+            {
+                string str2 = StringCompare.StartingSubstring(text, str);
+                if (!string.IsNullOrEmpty(str2))
+                {
+                    str2 = str2.Trim();
+                    if (str2.Length > limit)
+                    {
+                        if (str != str2)
+                        {
+                            groups.Add(str2, groups[str]);
+                            groups.Remove(str);
+                            groups[str2].Text = str2;
+                        }
+                        return str2;
+                    }
+                }
+                Application.DoEvents();
+            }
+            return text;
+        }
+
+        /// <summary>
+        /// Reuses an existing key that text contains. Otherwise it creates a new submenu named
+        /// group.
+        /// </summary>
+        private static void SetGroup(string text, Dictionary<string, ToolStripMenuItem> groups, ref string group, ContextMenuStrip menuStrip)
+        {
+            if (!groups.ContainsKey(group))
+            {
+                foreach (string str in groups.Keys)
+                {
+                    if (text.Contains(str))
+                    {
+                        group = str;
+                        return;
+                    }
+                }
+                ToolStripMenuItem item = new ToolStripMenuItem(group);
+                menuStrip.Items.Add(item);
+                groups.Add(group, item);
+            }
+        }
+    }
+}

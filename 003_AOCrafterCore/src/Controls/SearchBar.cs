@@ -1,7 +1,7 @@
+using System;
 using System.Windows.Forms;
 
 using AOCrafter.Core;
-using AOCrafter.Core.Database;
 
 namespace AOCrafter.Core.Controls
 {
@@ -9,4 +9,25 @@ namespace AOCrafter.Core.Controls
     /// Signature for handlers of search events, which receive SearchEventArgs.
     /// </summary>
     public delegate void SearchEventHandler(object sender, SearchEventArgs e);
+
+    /// <summary>
+    /// Carries the words searched for.
+    /// </summary>
+    public class SearchEventArgs : EventArgs
+    {
+        private string[] mWords;
+
+        public SearchEventArgs(string[] words)
+        {
+            this.mWords = words;
+        }
+
+        public string[] Words
+        {
+            get
+            {
+                return this.mWords;
+            }
+        }
+    }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Zenvodor.Controls;
 using Zenvodor.Utilities;
-using Zenvodor.Data.AO;
 using Zenvodor.FC;
 using Zenvodor.FC.AO;
 using AOCrafter.Core;

@@ -155,23 +155,23 @@ namespace AOCrafter.Client
             string expText = String.Empty;
             // An expansion not listed here keeps Color.Empty and gets no tag or gradient.
             switch (tradeskill.Expansion) {
-                case Expansions.NW:
+                case Expansions.Notum_Wars:
                     expColor = Color.Gold;
                     expText = "NW";
                     break;
-                case Expansions.SL:
+                case Expansions.Shadowlands:
                     expColor = Color.RoyalBlue;
                     expText = "SL";
                     break;
-                case Expansions.AI:
+                case Expansions.Alien_Invasion:
                     expColor = Color.LimeGreen;
                     expText = "AI";
                     break;
-                case Expansions.LE:
+                case Expansions.Lost_Eden:
                     expColor = Color.DarkGray;
                     expText = "LE";
                     break;
-                case Expansions.LoX:
+                case Expansions.Legacy_Of_Xan:
                     expColor = Color.DarkSeaGreen;
                     expText = "LoX";
                     break;

@@ -1,0 +1,114 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Zenvodor.Controls
+{
+    /// <summary>
+    /// A button whose click opens its Content in a borderless window beside it, on the
+    /// PopupDirection side. A second click, or a click elsewhere, closes it again.
+    /// </summary>
+    public class PopupButton : Button
+    {
+        private Control mContent;
+        private PopupDirection mPopupDirection = PopupDirection.Down;
+        private Form mPopup;
+        private int mClosedAt;
+
+        public Control Content
+        {
+            get { return mContent; }
+            set
+            {
+                if (mPopup != null)
+                {
+                    mPopup.Hide();
+                    mPopup.Controls.Clear();
+                }
+                mContent = value;
+            }
+        }
+
+        public PopupDirection PopupDirection
+        {
+            get { return mPopupDirection; }
+            set { mPopupDirection = value; }
+        }
+
+        /// <summary>
+        /// True while the content is shown.
+        /// </summary>
+        public bool Open
+        {
+            get { return mPopup != null && mPopup.Visible; }
+        }
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            if (Open)
+                mPopup.Hide();
+            // The mouse press on this button has just closed the popup by deactivating it; that
+            // click only closes.
+            else if (unchecked(Environment.TickCount - mClosedAt) > 250)
+                ShowPopup();
+        }
+
+        private void ShowPopup()
+        {
+            if (mContent == null)
+                return;
+            if (mPopup == null)
+            {
+                mPopup = new Form();
+                mPopup.FormBorderStyle = FormBorderStyle.None;
+                mPopup.ShowInTaskbar = false;
+                mPopup.StartPosition = FormStartPosition.Manual;
+                mPopup.BackColor = SystemColors.ControlDark;
+                mPopup.Padding = new Padding(1);
+                mPopup.Deactivate += OnPopupDeactivate;
+            }
+            if (mContent.Parent != mPopup)
+            {
+                mPopup.ClientSize = new Size(mContent.Width + 2, mContent.Height + 2);
+                mContent.Dock = DockStyle.Fill;
+                mPopup.Controls.Add(mContent);
+            }
+            Rectangle button = RectangleToScreen(ClientRectangle);
+            Size size = mPopup.Size;
+            Point location;
+            switch (mPopupDirection)
+            {
+                case PopupDirection.Up:
+                    location = new Point(button.Left, button.Top - size.Height);
+                    break;
+                case PopupDirection.Left:
+                    location = new Point(button.Left - size.Width, button.Top);
+                    break;
+                case PopupDirection.Right:
+                    location = new Point(button.Right, button.Top);
+                    break;
+                default:
+                    location = new Point(button.Left, button.Bottom);
+                    break;
+            }
+            mPopup.Location = location;
+            mPopup.Show(FindForm());
+            mPopup.Activate();
+            mContent.Focus();
+        }
+
+        private void OnPopupDeactivate(object sender, EventArgs e)
+        {
+            mPopup.Hide();
+            mClosedAt = Environment.TickCount;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && mPopup != null)
+                mPopup.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Zenvodor.Controls
+{
+    /// <summary>
+    /// The side of a <see cref="PopupButton"/> on which its content opens.
+    /// </summary>
+    public enum PopupDirection
+    {
+        Down,
+        Up,
+        Left,
+        Right
+    }
+}

@@ -136,7 +136,7 @@ namespace Zenvodor.Data.AO
             if (!string.IsNullOrEmpty(DatabaseManager.DataPath))
             {
                 // put database in data folder
-                fileName = Path.Combine(DatabaseManager.DataPath, fileName);
+                fileName = System.IO.Path.Combine(DatabaseManager.DataPath, fileName);
             }
             // A file left by an earlier run is removed so the new database starts empty.
             if (File.Exists(fileName))

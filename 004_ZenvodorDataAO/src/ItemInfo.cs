@@ -310,7 +310,8 @@ namespace Zenvodor.Data.AO
                 new SQLiteArgument("name", DbType.String, mName),
                 new SQLiteArgument("description", DbType.String, mDescription),
                 new SQLiteArgument("type", DbType.Int32, (int)mType),
-                new SQLiteArgument("ql", DbType.Int32, mQL)
+                new SQLiteArgument("ql", DbType.Int32, mQL),
+                new SQLiteArgument("icon", DbType.Int32, Icon)
                 );
 
             mAttributes.Save(table);

@@ -14,11 +14,11 @@ namespace Zenvodor.Controls.HtmlRenderer
     {
         private static readonly Regex Hidden = new Regex(@"<(head|style|script)\b.*?</\1\s*>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex Space = new Regex(@"\s+");
-        private static readonly Regex Block = new Regex(@"<(br|/?(p|div|tr|table|li|ul|ol|h[1-6]|hr|blockquote|pre))\b[^>]*>", RegexOptions.IgnoreCase);
+        private static readonly Regex Break = new Regex(@"<br\b[^>]*>", RegexOptions.IgnoreCase);
+        private static readonly Regex Block = new Regex(@"</?(p|div|tr|table|li|ul|ol|h[1-6]|hr|blockquote|pre)\b[^>]*>", RegexOptions.IgnoreCase);
         private static readonly Regex Cell = new Regex(@"</?t[dh]\b[^>]*>", RegexOptions.IgnoreCase);
         private static readonly Regex AnyTag = new Regex(@"<[^>]*>");
-        private static readonly Regex Blank = new Regex(@"[ \t]*\n[ \t]*");
-        private static readonly Regex Gap = new Regex(@"\n{3,}");
+        private static readonly Regex Lines = new Regex(@"[ \t]*\n[\s]*");
 
         private readonly TextBox textBox = new TextBox();
         private string mHtml = string.Empty;
@@ -52,12 +52,14 @@ namespace Zenvodor.Controls.HtmlRenderer
         {
             string text = Hidden.Replace(html, string.Empty);
             text = Space.Replace(text, " ");
+            // Neighbouring block tags make one line break; each <br> makes its own.
             text = Block.Replace(text, "\n");
+            text = Lines.Replace(text, "\n");
+            text = Break.Replace(text, "\r");
             text = Cell.Replace(text, " ");
             text = AnyTag.Replace(text, string.Empty);
             text = WebUtility.HtmlDecode(text).Replace('\u00a0', ' ');
-            text = Blank.Replace(text, "\n");
-            text = Gap.Replace(text, "\n\n");
+            text = Lines.Replace(text.Replace('\r', '\n'), match => match.Value.Contains("\n\n") ? "\n\n" : "\n");
             return text.Trim().Replace("\n", Environment.NewLine);
         }
     }

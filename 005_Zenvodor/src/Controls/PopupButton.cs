@@ -64,8 +64,8 @@ namespace Zenvodor.Controls
                 mPopup.FormBorderStyle = FormBorderStyle.None;
                 mPopup.ShowInTaskbar = false;
                 mPopup.StartPosition = FormStartPosition.Manual;
-                mPopup.BackColor = SystemColors.ControlDark;
                 mPopup.Padding = new Padding(1);
+                mPopup.Paint += OnPopupPaint;
                 mPopup.Deactivate += OnPopupDeactivate;
             }
             if (mContent.Parent != mPopup)
@@ -96,6 +96,11 @@ namespace Zenvodor.Controls
             mPopup.Show(FindForm());
             mPopup.Activate();
             mContent.Focus();
+        }
+
+        private void OnPopupPaint(object sender, PaintEventArgs e)
+        {
+            ControlPaint.DrawBorder(e.Graphics, mPopup.ClientRectangle, SystemColors.ControlDark, ButtonBorderStyle.Solid);
         }
 
         private void OnPopupDeactivate(object sender, EventArgs e)

@@ -236,7 +236,6 @@ namespace Zenvodor.Controls
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(400, 327);
-            this.ControlBox = false;
             this.Controls.Add(this.statusLabel);
             this.Controls.Add(this.taskPanel);
             this.Controls.Add(this.totalLabel);
@@ -249,6 +248,8 @@ namespace Zenvodor.Controls
             this.ShowInTaskbar = true;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "Progress";
+            // Set last: Mono loses the caption height from ClientSize when it comes earlier.
+            this.ControlBox = false;
             this.ResumeLayout(false);
             this.PerformLayout();
         }

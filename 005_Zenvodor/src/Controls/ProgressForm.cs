@@ -95,8 +95,9 @@ namespace Zenvodor.Controls
         {
             var task = new ProgressTask(this, text, maximum, weight, showCount);
             taskPanel.SuspendLayout();
+            // The panel holds six rows, as many as the database builds add; more rows scroll.
             task.AddTo(taskPanel, mTasks.Count * ProgressTask.RowHeight + taskPanel.AutoScrollPosition.Y,
-                taskPanel.ClientSize.Width - SystemInformation.VerticalScrollBarWidth);
+                taskPanel.ClientSize.Width);
             taskPanel.ResumeLayout();
             mTasks.Add(task);
             taskPanel.ScrollControlIntoView(taskPanel.Controls[taskPanel.Controls.Count - 1]);
@@ -193,14 +194,14 @@ namespace Zenvodor.Controls
             this.taskPanel.AutoScroll = true;
             this.taskPanel.Location = new Point(12, 33);
             this.taskPanel.Name = "taskPanel";
-            this.taskPanel.Size = new Size(376, 204);
+            this.taskPanel.Size = new Size(376, 240);
             this.taskPanel.TabIndex = 1;
             // 
             // totalLabel
             // 
             this.totalLabel.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.totalLabel.AutoSize = true;
-            this.totalLabel.Location = new Point(12, 245);
+            this.totalLabel.Location = new Point(12, 281);
             this.totalLabel.Name = "totalLabel";
             this.totalLabel.Size = new Size(90, 13);
             this.totalLabel.TabIndex = 2;
@@ -209,7 +210,7 @@ namespace Zenvodor.Controls
             // totalBar
             // 
             this.totalBar.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.totalBar.Location = new Point(12, 262);
+            this.totalBar.Location = new Point(12, 298);
             this.totalBar.Maximum = 1000;
             this.totalBar.Name = "totalBar";
             this.totalBar.Size = new Size(376, 20);
@@ -219,7 +220,7 @@ namespace Zenvodor.Controls
             // 
             this.cancelButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.cancelButton.Enabled = false;
-            this.cancelButton.Location = new Point(313, 292);
+            this.cancelButton.Location = new Point(313, 328);
             this.cancelButton.Name = "cancelButton";
             this.cancelButton.Size = new Size(75, 23);
             this.cancelButton.TabIndex = 4;
@@ -235,7 +236,7 @@ namespace Zenvodor.Controls
             // 
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.ClientSize = new Size(400, 327);
+            this.ClientSize = new Size(400, 363);
             this.Controls.Add(this.statusLabel);
             this.Controls.Add(this.taskPanel);
             this.Controls.Add(this.totalLabel);

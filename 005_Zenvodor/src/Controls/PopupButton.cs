@@ -6,7 +6,7 @@ namespace Zenvodor.Controls
 {
     /// <summary>
     /// A button whose click opens its Content in a borderless window beside it, on the
-    /// PopupDirection side. A second click, or a click elsewhere, closes it again.
+    /// PopupDirection side. A second click closes it again, as does switching to another window.
     /// </summary>
     public class PopupButton : Button
     {

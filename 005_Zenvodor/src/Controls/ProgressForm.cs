@@ -27,7 +27,7 @@ namespace Zenvodor.Controls
         public string Status
         {
             get { return statusLabel.Text; }
-            set { statusLabel.Text = value; Refresh(); }
+            set { statusLabel.Text = value; statusLabel.Update(); }
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace Zenvodor.Controls
             }
             closeTimer.Interval = mAutoCloseDelay * 1000;
             closeTimer.Start();
-            Refresh();
+            cancelButton.Refresh();
         }
 
         internal ProgressTask CreateTask(string text, int maximum, double weight, bool showCount)
@@ -106,7 +106,8 @@ namespace Zenvodor.Controls
         }
 
         /// <summary>
-        /// Recomputes the overall bar and repaints, since the caller's loop keeps the UI thread.
+        /// Recomputes the overall bar. Changed controls are painted at once, since the caller's
+        /// loop keeps the UI thread.
         /// </summary>
         internal void TaskChanged()
         {
@@ -117,7 +118,7 @@ namespace Zenvodor.Controls
                 done += task.Weight * task.Fraction;
             }
             totalBar.Value = total > 0 ? (int)(done / total * totalBar.Maximum) : 0;
-            Update();
+            totalBar.Update();
         }
 
         internal virtual void TaskFinished()

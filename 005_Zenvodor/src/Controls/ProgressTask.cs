@@ -119,6 +119,9 @@ namespace Zenvodor.Controls
             if (mForm.IsDisposed)
                 return;
             UpdateRow();
+            textLabel.Update();
+            countLabel.Update();
+            progressBar.Update();
             mForm.TaskChanged();
         }
     }

@@ -252,9 +252,9 @@ namespace AOCrafter.Core
 
                 if (all)
                 {
-                    itemIds.AddRange(resourceDb.GetRecordIds(RecordType.Library));
-                    nanoIds.AddRange(resourceDb.GetRecordIds(RecordType.NanoLibrary));
-                    iconIds.AddRange(resourceDb.GetRecordIds(RecordType.Icon));
+                    itemIds.AddRange(resourceDb.GetRecordIds(ResourceType.Item));
+                    nanoIds.AddRange(resourceDb.GetRecordIds(ResourceType.Nano));
+                    iconIds.AddRange(resourceDb.GetRecordIds(ResourceType.Icon));
                 }
                 else
                 {
@@ -297,7 +297,7 @@ namespace AOCrafter.Core
                     {
                         try
                         {
-                            byte[] itemData = resourceDb.GetRecordData(RecordType.Library, itemIds[i]);
+                            byte[] itemData = resourceDb.GetRecordData(ResourceType.Item, itemIds[i]);
                             ItemInfo info = ItemParser.Parse(itemData);
                             info.Id = itemIds[i];
                             info.Save(db, false);
@@ -358,12 +358,12 @@ namespace AOCrafter.Core
                     {
                         try
                         {
-                            byte[] nanoData = resourceDb.GetRecordData(RecordType.NanoLibrary, nanoIds[i]);
+                            byte[] nanoData = resourceDb.GetRecordData(ResourceType.Nano, nanoIds[i]);
                             ItemInfo info = ItemParser.Parse(nanoData);
                             info.Id = nanoIds[i];
                             // Records from the nano library are parsed as generic items, so their
                             // type has to be set explicitly before saving.
-                            info.Type = ItemType.NanoSpell; // set proper type
+                            info.Type = ItemType.Nano; // set proper type
                             info.Save(db, false);
 
                             if (!all)
@@ -413,7 +413,7 @@ namespace AOCrafter.Core
                     {
                         try
                         {
-                            byte[] iconData = resourceDb.GetRecordData(RecordType.Icon, iconIds[i]);
+                            byte[] iconData = resourceDb.GetRecordData(ResourceType.Icon, iconIds[i]);
                             Icon.Save(iconIds[i], iconData, db);
                         }
                         catch (KeyNotFoundException) // no data
@@ -584,13 +584,13 @@ namespace AOCrafter.Core
                     {
                         switch ((FunctionKey)func.Key)
                         {
-                            case FunctionKey.BeginCasting:
-                            case FunctionKey.CastNano:
-                            case FunctionKey.CreateNano:
-                            case FunctionKey.EquipNano:
-                            case FunctionKey.StartNano:
-                            case FunctionKey.StopNano:
-                            case FunctionKey.ScriptNano:
+                            case FunctionKey.Cast_Nano:
+                            case FunctionKey.Team_Cast_Nano:
+                            case FunctionKey.Area_Cast_Nano:
+                            case FunctionKey.Cast_Stun_Nano:
+                            case FunctionKey.Upload_Nano:
+                            case FunctionKey.Cast_Nano_If_Possible:
+                            case FunctionKey.Remove_Nano:
                                 // The first argument of these nano functions is taken as the nano
                                 // id.
                                 int nanoId = Convert.ToInt32(func.Arguments[0]);

@@ -217,31 +217,33 @@ namespace AOCrafter.Core.Properties {
         ///   Looks up a localized string similar to -- Create tables
         ///
         ///
-        ///CREATE TABLE TIMESTAMP (
-        ///	id INTEGER PRIMARY KEY,
-        ///	create_date INTEGER NOT NULL,
-        ///	modify_date INTEGER NOT NULL
-        ///);
-        ///
-        ///CREATE TABLE GROUP_NAME (
-        ///	group_id INTEGER PRIMARY KEY AUTOINCREMENT,
-        ///	name TEXT NOT NULL
-        ///);
-        ///
-        ///CREATE TABLE TEXT_NAME (
-        ///	group_id	INTEGER PRIMARY KEY,
+        ///CREATE TABLE IF NOT EXISTS tradeskills (
+        ///	_id INTEGER PRIMARY KEY,
         ///	name TEXT NOT NULL,
-        ///	FOREIGN KEY(group_id) REFERENCES GROUP_NAME(group_id)
+        ///	groupName TEXT NOT NULL,
+        ///	expansion INTEGER NOT NULL,
+        ///	flags INTEGER NOT NULL,
+        ///	processes BLOB NOT NULL
         ///);
         ///
-        ///CREATE TABLE TEXT_DESCRIPTION (
-        ///	group_id	INTEGER PRIMARY KEY,
-        ///	description TEXT NOT NULL,
-        ///	FOREIGN KEY(group_id) REFERENCES GROUP_NAME(group_id)
+        ///CREATE TABLE IF NOT EXISTS processes (
+        ///	_id INTEGER PRIMARY KEY,
+        ///	flags INTEGER NOT NULL,
+        ///	source INTEGER NOT NULL,
+        ///	target INTEGER NOT NULL,
+        ///	result INTEGER NOT NULL,
+        ///	skills BLOB NOT NULL,
+        ///	multiplier REAL NOT NULL,
+        ///	note TEXT NOT NULL,
+        ///	added TEXT NOT NULL,
+        ///	updated TEXT NOT NULL
         ///);
         ///
-        ///CREATE TABLE ITEM_TEXT (
-        ///	item_id	IN [rest of string was truncated]&quot;;.
+        ///CREATE TABLE IF NOT EXISTS items (
+        ///	_id INTEGER PRIMARY KEY,
+        ///	items BLOB NOT NULL
+        ///);
+        ///.
         /// </summary>
         internal static string SQLInit {
             get {

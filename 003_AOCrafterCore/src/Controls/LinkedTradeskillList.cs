@@ -40,4 +40,55 @@ namespace AOCrafter.Core.Controls
             }
         }
     }
+
+    /// <summary>
+    /// Lists tradeskills linked to the items of a step, each with the QL to open it at. A double
+    /// click or Enter on an entry raises LinkedTradeskillClicked.
+    /// </summary>
+    public class LinkedTradeskillList : ListBox
+    {
+        public event LinkedTradeskillEventHandler LinkedTradeskillClicked;
+
+        public void Add(Tradeskill tradeskill, int ql)
+        {
+            Items.Add(new Entry(tradeskill, ql));
+        }
+
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            base.OnDoubleClick(e);
+            OnLinkedTradeskillClicked();
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.KeyCode == Keys.Enter)
+                OnLinkedTradeskillClicked();
+        }
+
+        protected virtual void OnLinkedTradeskillClicked()
+        {
+            Entry entry = SelectedItem as Entry;
+            if (entry != null && LinkedTradeskillClicked != null)
+                LinkedTradeskillClicked(this, new LinkedTradeskillEventArgs(entry.Tradeskill, entry.QL));
+        }
+
+        private class Entry
+        {
+            public readonly Tradeskill Tradeskill;
+            public readonly int QL;
+
+            public Entry(Tradeskill tradeskill, int ql)
+            {
+                Tradeskill = tradeskill;
+                QL = ql;
+            }
+
+            public override string ToString()
+            {
+                return string.Format("{0} (QL {1})", Tradeskill, QL);
+            }
+        }
+    }
 }

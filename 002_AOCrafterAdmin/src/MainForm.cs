@@ -100,6 +100,12 @@ namespace AOCrafter.Admin
 				tradeskillProcessList.Items.AddRange(SelectedTradeskill.Processes.ToArray());
 		}
 
+		void OnTradeskillValueChanged(object sender, PropertyValueChangedEventArgs e)
+		{
+			// Setting the item again redraws its name.
+			tradeskillList.Items[tradeskillList.SelectedIndex] = SelectedTradeskill;
+		}
+
 		void OnNewTradeskillClicked(object sender, EventArgs e)
 		{
 			tradeskillList.SelectedIndex = tradeskillList.Items.Add(new Tradeskill());
@@ -110,8 +116,7 @@ namespace AOCrafter.Admin
 			if (SelectedTradeskill == null)
 				return;
 			SelectedTradeskill.Save();
-			// Setting the item again redraws its name.
-			tradeskillList.Items[tradeskillList.SelectedIndex] = SelectedTradeskill;
+			OnTradeskillValueChanged(this, null);
 		}
 
 		void OnDeleteTradeskillClicked(object sender, EventArgs e)
@@ -437,7 +442,9 @@ namespace AOCrafter.Admin
 			tradeskillsPage.Controls.Add(tradeskillProcessList);
 			tradeskillsPage.Controls.Add(addProcessButton);
 			tradeskillsPage.Controls.Add(removeProcessButton);
+			tradeskillsPage.Location = new System.Drawing.Point(4, 22);
 			tradeskillsPage.Name = "tradeskillsPage";
+			tradeskillsPage.Size = new System.Drawing.Size(552, 482);
 			tradeskillsPage.Padding = new Padding(3);
 			tradeskillsPage.Text = "Tradeskills";
 			tradeskillsPage.UseVisualStyleBackColor = true;
@@ -495,14 +502,15 @@ namespace AOCrafter.Admin
 			tradeskillGrid.BrowsableAttributes = new System.ComponentModel.AttributeCollection(new System.ComponentModel.CategoryAttribute("Properties"));
 			tradeskillGrid.Location = new System.Drawing.Point(212, 6);
 			tradeskillGrid.Name = "tradeskillGrid";
-			tradeskillGrid.Size = new System.Drawing.Size(334, 220);
+			tradeskillGrid.Size = new System.Drawing.Size(334, 300);
 			tradeskillGrid.TabIndex = 4;
 			tradeskillGrid.ToolbarVisible = false;
+			tradeskillGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(OnTradeskillValueChanged);
 			//
 			//tradeskillProcessesLabel
 			//
 			tradeskillProcessesLabel.AutoSize = true;
-			tradeskillProcessesLabel.Location = new System.Drawing.Point(212, 232);
+			tradeskillProcessesLabel.Location = new System.Drawing.Point(212, 312);
 			tradeskillProcessesLabel.Name = "tradeskillProcessesLabel";
 			tradeskillProcessesLabel.Size = new System.Drawing.Size(59, 13);
 			tradeskillProcessesLabel.TabIndex = 5;
@@ -512,9 +520,9 @@ namespace AOCrafter.Admin
 			//
 			tradeskillProcessList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			tradeskillProcessList.IntegralHeight = false;
-			tradeskillProcessList.Location = new System.Drawing.Point(212, 250);
+			tradeskillProcessList.Location = new System.Drawing.Point(212, 330);
 			tradeskillProcessList.Name = "tradeskillProcessList";
-			tradeskillProcessList.Size = new System.Drawing.Size(334, 189);
+			tradeskillProcessList.Size = new System.Drawing.Size(334, 109);
 			tradeskillProcessList.TabIndex = 6;
 			//
 			//addProcessButton
@@ -551,7 +559,9 @@ namespace AOCrafter.Admin
 			processesPage.Controls.Add(swapButton);
 			processesPage.Controls.Add(undoButton);
 			processesPage.Controls.Add(redoButton);
+			processesPage.Location = new System.Drawing.Point(4, 22);
 			processesPage.Name = "processesPage";
+			processesPage.Size = new System.Drawing.Size(552, 482);
 			processesPage.Padding = new Padding(3);
 			processesPage.Text = "Processes";
 			processesPage.UseVisualStyleBackColor = true;
@@ -656,7 +666,9 @@ namespace AOCrafter.Admin
 			itemsPage.Controls.Add(savedItemsLabel);
 			itemsPage.Controls.Add(savedItemList);
 			itemsPage.Controls.Add(toDropBoxButton);
+			itemsPage.Location = new System.Drawing.Point(4, 22);
 			itemsPage.Name = "itemsPage";
+			itemsPage.Size = new System.Drawing.Size(552, 482);
 			itemsPage.Padding = new Padding(3);
 			itemsPage.Text = "Items";
 			itemsPage.UseVisualStyleBackColor = true;
@@ -752,7 +764,9 @@ namespace AOCrafter.Admin
 			statisticsPage.Controls.Add(autoRefreshBox);
 			statisticsPage.Controls.Add(intervalBox);
 			statisticsPage.Controls.Add(secondsLabel);
+			statisticsPage.Location = new System.Drawing.Point(4, 22);
 			statisticsPage.Name = "statisticsPage";
+			statisticsPage.Size = new System.Drawing.Size(552, 482);
 			statisticsPage.Padding = new Padding(3);
 			statisticsPage.Text = "Statistics";
 			statisticsPage.UseVisualStyleBackColor = true;
@@ -826,7 +840,6 @@ namespace AOCrafter.Admin
 			intervalBox.Name = "intervalBox";
 			intervalBox.Size = new System.Drawing.Size(56, 20);
 			intervalBox.TabIndex = 5;
-			intervalBox.TextAlign = HorizontalAlignment.Right;
 			intervalBox.Value = 30;
 			intervalBox.ValueChanged += new EventHandler(OnIntervalChanged);
 			//

@@ -128,7 +128,6 @@ public class AdminTests : IDisposable
         ProcItem gem = SavedItem(1001, 1002), ring = SavedItem(1003), result = SavedItem(1003);
         ShowForm();
         Get<ListBox>("savedItemList").Items.AddRange(new object[] { gem, ring, result });
-        Get<ListBox>("savedItemList").SelectedIndex = -1;
         for (int i = 0; i < 3; i++)
             Get<ListBox>("savedItemList").SetSelected(i, true);
         Click("toDropBoxButton");

@@ -498,7 +498,8 @@ namespace AOCrafter.Admin
 			//tradeskillGrid
 			//
 			tradeskillGrid.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-			// Only the tradeskill's own fields: its processes are edited in the list below.
+			// Only the tradeskill's own fields: its processes are edited in the list below. (Mono's
+			// grid ignores this filter and shows every browsable property.)
 			tradeskillGrid.BrowsableAttributes = new System.ComponentModel.AttributeCollection(new System.ComponentModel.CategoryAttribute("Properties"));
 			tradeskillGrid.Location = new System.Drawing.Point(212, 6);
 			tradeskillGrid.Name = "tradeskillGrid";

@@ -51,10 +51,10 @@ public class ItemFormatterTests : IClassFixture<ExtractedDatabase>
     public void ToHtmlIsNullWithALogLineWhenALinkIsMissing()
     {
         string log = "itemformatter-" + Guid.NewGuid().ToString("N") + ".log";
-        Log.Start(log, mDb.Folder);
+        Log.Start(log, System.IO.Path.GetTempPath());
         Assert.Null(new ItemInfo { Mmdb = new Mmdb() }.ToHtml());
         Assert.Null(new ItemInfo { Database = DatabaseManager.ItemsDatabase }.ToHtml());
-        string text = File.ReadAllText(System.IO.Path.Combine(mDb.Folder, log));
+        string text = File.ReadAllText(System.IO.Path.Combine(System.IO.Path.GetTempPath(), log));
         Assert.Contains("Database link missing", text);
         Assert.Contains("MMDB link missing", text);
     }

@@ -17,7 +17,6 @@ namespace Zenvodor.Controls.HtmlRenderer
         private static readonly Regex Break = new Regex(@"<br\b[^>]*>", RegexOptions.IgnoreCase);
         private static readonly Regex Block = new Regex(@"</?(p|div|tr|table|li|ul|ol|h[1-6]|hr|blockquote|pre)\b[^>]*>", RegexOptions.IgnoreCase);
         private static readonly Regex Cell = new Regex(@"</?t[dh]\b[^>]*>", RegexOptions.IgnoreCase);
-        private static readonly Regex AnyTag = new Regex(@"<[^>]*>");
         private static readonly Regex Lines = new Regex(@"[ \t]*\n[\s]*");
 
         private readonly TextBox textBox = new TextBox();
@@ -57,7 +56,7 @@ namespace Zenvodor.Controls.HtmlRenderer
             text = Lines.Replace(text, "\n");
             text = Break.Replace(text, "\r");
             text = Cell.Replace(text, " ");
-            text = AnyTag.Replace(text, string.Empty);
+            text = Zenvodor.Utilities.Text.StripHtmlTags(text);
             text = WebUtility.HtmlDecode(text).Replace('\u00a0', ' ');
             text = Lines.Replace(text.Replace('\r', '\n'), match => match.Value.Contains("\n\n") ? "\n\n" : "\n");
             return text.Trim().Replace("\n", Environment.NewLine);

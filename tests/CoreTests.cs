@@ -24,11 +24,7 @@ public class CoreDatabase : IDisposable
 
     public CoreDatabase()
     {
-        string dir = AppDomain.CurrentDomain.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "stubs", "game", "version.id")))
-            dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-        Game = Path.Combine(dir, "stubs", "game");
-
+        Game = ExtractedDatabase.FindGame();
         Directory.CreateDirectory(Folder);
         DatabaseManager.DataPath = Folder;
         DatabaseManager.Open();

@@ -18,15 +18,22 @@ public class ExtractedDatabase : IDisposable
 
     public ExtractedDatabase()
     {
-        string dir = AppDomain.CurrentDomain.BaseDirectory;
-        while (!File.Exists(System.IO.Path.Combine(dir, "stubs", "game", "version.id")))
-            dir = System.IO.Path.GetDirectoryName(dir.TrimEnd(System.IO.Path.DirectorySeparatorChar));
-        Game = System.IO.Path.Combine(dir, "stubs", "game");
-
+        Game = FindGame();
         Directory.CreateDirectory(Folder);
         DatabaseManager.DataPath = Folder;
         DatabaseManager.Open();
         DatabaseManager.ItemsDatabase.Extract(Game, 100, DataType.All);
+    }
+
+    /// <summary>
+    /// The sample install stubs/game, found upwards from the test assembly's folder.
+    /// </summary>
+    public static string FindGame()
+    {
+        string dir = AppDomain.CurrentDomain.BaseDirectory;
+        while (!File.Exists(System.IO.Path.Combine(dir, "stubs", "game", "version.id")))
+            dir = System.IO.Path.GetDirectoryName(dir.TrimEnd(System.IO.Path.DirectorySeparatorChar));
+        return System.IO.Path.Combine(dir, "stubs", "game");
     }
 
     public int Records(int type)

@@ -11,12 +11,7 @@ namespace Zenvodor.Controls
         /// </summary>
         public static Brush Create(Rectangle bounds, Color color1, Color color2, GradientMode mode)
         {
-            LinearGradientMode linearMode = LinearGradientMode.ForwardDiagonal;
-            if (mode == GradientMode.Horizontal)
-                linearMode = LinearGradientMode.Horizontal;
-            else if (mode == GradientMode.Vertical)
-                linearMode = LinearGradientMode.Vertical;
-            return new LinearGradientBrush(bounds, color1, color2, linearMode);
+            return new LinearGradientBrush(bounds, color1, color2, LinearGradientMode.ForwardDiagonal);
         }
     }
 }

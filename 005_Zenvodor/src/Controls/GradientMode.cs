@@ -5,8 +5,6 @@ namespace Zenvodor.Controls
     /// </summary>
     public enum GradientMode
     {
-        Horizontal,
-        Vertical,
         Diagonal
     }
 }

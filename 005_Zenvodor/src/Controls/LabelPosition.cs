@@ -5,7 +5,6 @@ namespace Zenvodor.Controls
     /// </summary>
     public enum LabelPosition
     {
-        None,
-        Bottom
+        None
     }
 }

@@ -11,7 +11,7 @@ namespace Zenvodor.Controls
     public class PopupButton : Button
     {
         private Control mContent;
-        private PopupDirection mPopupDirection = PopupDirection.Down;
+        private PopupDirection mPopupDirection = PopupDirection.Left;
         private Form mPopup;
         private int mClosedAt;
 
@@ -76,23 +76,7 @@ namespace Zenvodor.Controls
             }
             Rectangle button = RectangleToScreen(ClientRectangle);
             Size size = mPopup.Size;
-            Point location;
-            switch (mPopupDirection)
-            {
-                case PopupDirection.Up:
-                    location = new Point(button.Left, button.Top - size.Height);
-                    break;
-                case PopupDirection.Left:
-                    location = new Point(button.Left - size.Width, button.Top);
-                    break;
-                case PopupDirection.Right:
-                    location = new Point(button.Right, button.Top);
-                    break;
-                default:
-                    location = new Point(button.Left, button.Bottom);
-                    break;
-            }
-            mPopup.Location = location;
+            mPopup.Location = new Point(button.Left - size.Width, button.Top);
             mPopup.Show(FindForm());
             mPopup.Activate();
             mContent.Focus();

@@ -5,9 +5,6 @@ namespace Zenvodor.Controls
     /// </summary>
     public enum PopupDirection
     {
-        Down,
-        Up,
-        Left,
-        Right
+        Left
     }
 }

@@ -10,12 +10,12 @@ namespace Zenvodor.Controls
     /// </summary>
     public class Slider : Control
     {
-        private const int ThumbWidth = 10;
+        private const int mThumbWidth = 10;
 
         private decimal mMinimum = 0;
         private decimal mMaximum = 100;
         private decimal mValue = 0;
-        private LabelPosition mLabelPosition = LabelPosition.Bottom;
+        private LabelPosition mLabelPosition = LabelPosition.None;
 
         public event EventHandler ValueChanged;
 
@@ -77,26 +77,21 @@ namespace Zenvodor.Controls
             set { mLabelPosition = value; Invalidate(); }
         }
 
-        private int TrackHeight
-        {
-            get { return mLabelPosition == LabelPosition.None ? Height : Height - Font.Height; }
-        }
-
         private int ThumbX
         {
             get
             {
                 if (mMaximum == mMinimum)
                     return 0;
-                return (int)((mValue - mMinimum) * (Width - ThumbWidth) / (mMaximum - mMinimum));
+                return (int)((mValue - mMinimum) * (Width - mThumbWidth) / (mMaximum - mMinimum));
             }
         }
 
         private void SetValueAt(int x)
         {
-            if (Width <= ThumbWidth)
+            if (Width <= mThumbWidth)
                 return;
-            decimal position = (decimal)(x - ThumbWidth / 2) / (Width - ThumbWidth);
+            decimal position = (decimal)(x - mThumbWidth / 2) / (Width - mThumbWidth);
             Value = Math.Round(mMinimum + position * (mMaximum - mMinimum));
         }
 
@@ -172,23 +167,15 @@ namespace Zenvodor.Controls
         {
             Graphics g = e.Graphics;
             g.Clear(BackColor);
-            int trackHeight = TrackHeight;
-            int middle = trackHeight / 2;
+            int middle = Height / 2;
             // the groove
-            var groove = new Rectangle(ThumbWidth / 2, middle - 2, Width - ThumbWidth, 4);
+            var groove = new Rectangle(mThumbWidth / 2, middle - 2, Width - mThumbWidth, 4);
             ControlPaint.DrawBorder3D(g, groove, Border3DStyle.Sunken);
             // the thumb
-            var thumb = new Rectangle(ThumbX, 1, ThumbWidth, trackHeight - 2);
+            var thumb = new Rectangle(ThumbX, 1, mThumbWidth, Height - 2);
             ControlPaint.DrawButton(g, thumb, Enabled ? ButtonState.Normal : ButtonState.Inactive);
             if (Focused)
-                ControlPaint.DrawFocusRectangle(g, new Rectangle(0, 0, Width, trackHeight));
-            if (mLabelPosition == LabelPosition.Bottom)
-            {
-                Color color = Enabled ? ForeColor : SystemColors.GrayText;
-                TextRenderer.DrawText(g, mValue.ToString(), Font,
-                    new Rectangle(0, trackHeight, Width, Height - trackHeight), color,
-                    TextFormatFlags.HorizontalCenter | TextFormatFlags.Top);
-            }
+                ControlPaint.DrawFocusRectangle(g, new Rectangle(0, 0, Width, Height));
         }
     }
 }

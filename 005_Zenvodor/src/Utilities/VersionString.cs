@@ -11,7 +11,7 @@ namespace Zenvodor.Utilities
         public static string Format(VersionFormat format)
         {
             Version version = (Assembly.GetEntryAssembly() ?? typeof(VersionString).Assembly).GetName().Version;
-            return format == VersionFormat.Short ? version.ToString(2) : version.ToString();
+            return version.ToString(2);
         }
     }
 }

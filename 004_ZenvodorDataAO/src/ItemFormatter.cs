@@ -14,9 +14,9 @@ namespace Zenvodor.Data.AO
         /// <summary>
         /// The text.mdb categories: stat names, profession names and nano line names.
         /// </summary>
-        private const int StatNames = 2003;
-        private const int ProfessionNames = 2004;
-        private const int NanolineNames = 2009;
+        private const int mStatNames = 2003;
+        private const int mProfessionNames = 2004;
+        private const int mNanolineNames = 2009;
 
         /// <summary>
         /// Stats whose values are members of an enum (or sets of its flags).
@@ -59,7 +59,7 @@ namespace Zenvodor.Data.AO
             {
                 return CleanEnum((AttributeKey)key);
             }
-            string name = mmdb.GetString(StatNames, key);
+            string name = mmdb.GetString(mStatNames, key);
             if (!string.IsNullOrEmpty(name))
             {
                 return name;
@@ -78,7 +78,7 @@ namespace Zenvodor.Data.AO
             {
                 case AttributeKey.Profession:
                 case AttributeKey.VisualProfession:
-                    string profession = mmdb.GetString(ProfessionNames, value);
+                    string profession = mmdb.GetString(mProfessionNames, value);
                     if (!string.IsNullOrEmpty(profession))
                     {
                         return profession;
@@ -288,7 +288,7 @@ namespace Zenvodor.Data.AO
         /// </summary>
         public static string GetNanolineLink(int strain, Mmdb mmdb)
         {
-            string name = mmdb.GetString(NanolineNames, strain);
+            string name = mmdb.GetString(mNanolineNames, strain);
             if (string.IsNullOrEmpty(name))
             {
                 return strain.ToString();

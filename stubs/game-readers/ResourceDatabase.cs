@@ -1,5 +1,5 @@
 // STAND-IN for the game's resource database reader (the game's own format cannot be had here).
-// It reads the plain sample layout of DESIGN.md 3.1 instead:
+// It reads a plain sample layout instead:
 //   <install>/cd_image/data/db/<type>/<id>
 // one file a record, <type> the record type number (ResourceType: items 1000020, nanos 1040005,
 // icons 1010008, perks 1000036), <id> the record id, the file's bytes the record data.

@@ -12,12 +12,12 @@ namespace Zenvodor.Controls.HtmlRenderer
 {
     public class HtmlPanel : Panel
     {
-        private static readonly Regex Hidden = new Regex(@"<(head|style|script)\b.*?</\1\s*>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-        private static readonly Regex Space = new Regex(@"\s+");
-        private static readonly Regex Break = new Regex(@"<br\b[^>]*>", RegexOptions.IgnoreCase);
-        private static readonly Regex Block = new Regex(@"</?(p|div|tr|table|li|ul|ol|h[1-6]|hr|blockquote|pre)\b[^>]*>", RegexOptions.IgnoreCase);
-        private static readonly Regex Cell = new Regex(@"</?t[dh]\b[^>]*>", RegexOptions.IgnoreCase);
-        private static readonly Regex Lines = new Regex(@"[ \t]*\n[\s]*");
+        private static readonly Regex mHidden = new Regex(@"<(head|style|script)\b.*?</\1\s*>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex mSpace = new Regex(@"\s+");
+        private static readonly Regex mBreak = new Regex(@"<br\b[^>]*>", RegexOptions.IgnoreCase);
+        private static readonly Regex mBlock = new Regex(@"</?(p|div|tr|table|li|ul|ol|h[1-6]|hr|blockquote|pre)\b[^>]*>", RegexOptions.IgnoreCase);
+        private static readonly Regex mCell = new Regex(@"</?t[dh]\b[^>]*>", RegexOptions.IgnoreCase);
+        private static readonly Regex mLines = new Regex(@"[ \t]*\n[\s]*");
 
         private readonly TextBox textBox = new TextBox();
         private string mHtml = string.Empty;
@@ -49,16 +49,16 @@ namespace Zenvodor.Controls.HtmlRenderer
 
         private static string ToPlainText(string html)
         {
-            string text = Hidden.Replace(html, string.Empty);
-            text = Space.Replace(text, " ");
+            string text = mHidden.Replace(html, string.Empty);
+            text = mSpace.Replace(text, " ");
             // Neighbouring block tags make one line break; each <br> makes its own.
-            text = Block.Replace(text, "\n");
-            text = Lines.Replace(text, "\n");
-            text = Break.Replace(text, "\r");
-            text = Cell.Replace(text, " ");
+            text = mBlock.Replace(text, "\n");
+            text = mLines.Replace(text, "\n");
+            text = mBreak.Replace(text, "\r");
+            text = mCell.Replace(text, " ");
             text = Zenvodor.Utilities.Text.StripHtmlTags(text);
             text = WebUtility.HtmlDecode(text).Replace('\u00a0', ' ');
-            text = Lines.Replace(text.Replace('\r', '\n'), match => match.Value.Contains("\n\n") ? "\n\n" : "\n");
+            text = mLines.Replace(text.Replace('\r', '\n'), match => match.Value.Contains("\n\n") ? "\n\n" : "\n");
             return text.Trim().Replace("\n", Environment.NewLine);
         }
     }

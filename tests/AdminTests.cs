@@ -1,12 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AOCrafter.Admin;
 using AOCrafter.Core;
 using Xunit;
 using Zenvodor.Data.AO;
-using Zenvodor.Utilities.Undo;
 
 // The databases are static, so these tests run alone, after the parallel ones.
 [CollectionDefinition("Admin", DisableParallelization = true)]
@@ -76,27 +76,6 @@ public class AdminTests : IDisposable
     }
 
     [Fact]
-    public void SwapUndoRedoThroughActionManager()
-    {
-        Process process = new Process { Source = SavedItem(1001), Target = SavedItem(1003) };
-        ProcItem source = process.Source, target = process.Target;
-        ActionManager actions = new ActionManager();
-
-        actions.RecordAction(new SwapItemsAction(process, "Source", "Target"));
-        Assert.Same(target, process.Source);
-        Assert.Same(source, process.Target);
-
-        actions.Undo();
-        Assert.Same(source, process.Source);
-        Assert.Same(target, process.Target);
-        Assert.True(actions.CanRedo);
-
-        actions.Redo();
-        Assert.Same(target, process.Source);
-        Assert.False(actions.CanRedo);
-    }
-
-    [Fact]
     public void MakeItemSavesSelectedGameItemsAndDropsItWhenSet()
     {
         Program.Settings.AddNewItemsToDropBox = true;
@@ -120,6 +99,14 @@ public class AdminTests : IDisposable
         Click("makeItemButton");
         Assert.Single(Get<ListBox>("dropBoxList").Items);
         Assert.Equal(2, Get<ListBox>("savedItemList").Items.Count);
+
+        // Delete takes the selected saved items out of both lists and the database.
+        Get<ListBox>("savedItemList").SetSelected(0, true);
+        Click("deleteItemButton");
+        Assert.Empty(Get<ListBox>("dropBoxList").Items);
+        ProcItem left = (ProcItem)Get<ListBox>("savedItemList").Items.Cast<object>().Single();
+        Assert.NotEqual(made.Id, left.Id);
+        Assert.Equal(left.Id, ProcItem.GetAll().Single().Id);
     }
 
     [Fact]
@@ -141,8 +128,18 @@ public class AdminTests : IDisposable
             Click(buttons[i]);
         }
         process.Multiplier = 0.5m;
+        Assert.False(Get<Button>("undoButton").Enabled);
         Click("swapButton");
         Assert.True(Get<Button>("undoButton").Enabled);
+        Assert.False(Get<Button>("redoButton").Enabled);
+        Click("undoButton");
+        Assert.Same(gem, process.Source);
+        Assert.Same(ring, process.Target);
+        Assert.False(Get<Button>("undoButton").Enabled);
+        Assert.True(Get<Button>("redoButton").Enabled);
+        Click("redoButton");
+        Assert.Same(ring, process.Source);
+        Assert.False(Get<Button>("redoButton").Enabled);
         Click("saveProcessButton");
 
         Process stored = Process.GetAll().Single();
@@ -191,6 +188,9 @@ public class AdminTests : IDisposable
         Program.Settings.StatsAutoRefresh = true;
         Program.Settings.StatsRefreshInterval = 5;
         ShowForm();
+        Timer timer = (Timer)typeof(MainForm).GetField("statisticsTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mForm);
+        Assert.True(timer.Enabled);
+        Assert.Equal(5000, timer.Interval);
 
         ListView rows = Get<ListView>("statisticsList");
         Assert.Equal(new[] { "Tradeskills", "-- empty --", "Processes", "-- unused --", "Items", "-- unused --" },
@@ -203,6 +203,8 @@ public class AdminTests : IDisposable
 
         Get<CheckBox>("autoRefreshBox").Checked = false;
         Get<NumericUpDown>("intervalBox").Value = 7;
+        Assert.False(timer.Enabled);
+        Assert.Equal(7000, timer.Interval);
         Assert.False(Program.Settings.StatsAutoRefresh);
         Assert.Equal(7, Program.Settings.StatsRefreshInterval);
     }

@@ -46,6 +46,7 @@ namespace AOCrafter.Admin
 		private Label savedItemsLabel;
 		private ListBox savedItemList;
 		private Button toDropBoxButton;
+		private Button deleteItemButton;
 		private ListView statisticsList;
 		private ColumnHeader nameColumn;
 		private ColumnHeader countColumn;
@@ -280,6 +281,18 @@ namespace AOCrafter.Admin
 			OnItemsDropped(this, new ItemsEventArgs(items.ToArray()));
 		}
 
+		void OnDeleteItemClicked(object sender, EventArgs e)
+		{
+			List<ProcItem> items = new List<ProcItem>();
+			foreach (ProcItem item in savedItemList.SelectedItems)
+				items.Add(item);
+			foreach (ProcItem item in items) {
+				savedItemList.Items.Remove(item);
+				dropBoxList.Items.Remove(item);
+				item.Delete();
+			}
+		}
+
 		#endregion
 
 		#region Drop box
@@ -395,6 +408,7 @@ namespace AOCrafter.Admin
 			savedItemsLabel = new Label();
 			savedItemList = new ListBox();
 			toDropBoxButton = new Button();
+			deleteItemButton = new Button();
 			statisticsList = new ListView();
 			nameColumn = new ColumnHeader();
 			countColumn = new ColumnHeader();
@@ -667,6 +681,7 @@ namespace AOCrafter.Admin
 			itemsPage.Controls.Add(savedItemsLabel);
 			itemsPage.Controls.Add(savedItemList);
 			itemsPage.Controls.Add(toDropBoxButton);
+			itemsPage.Controls.Add(deleteItemButton);
 			itemsPage.Location = new System.Drawing.Point(4, 22);
 			itemsPage.Name = "itemsPage";
 			itemsPage.Size = new System.Drawing.Size(552, 482);
@@ -755,6 +770,18 @@ namespace AOCrafter.Admin
 			toolTip.SetToolTip(toDropBoxButton, "Put the selected saved items in the drop box.");
 			toDropBoxButton.UseVisualStyleBackColor = true;
 			toDropBoxButton.Click += new EventHandler(OnToDropBoxClicked);
+			//
+			//deleteItemButton
+			//
+			deleteItemButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+			deleteItemButton.Location = new System.Drawing.Point(142, 445);
+			deleteItemButton.Name = "deleteItemButton";
+			deleteItemButton.Size = new System.Drawing.Size(64, 24);
+			deleteItemButton.TabIndex = 8;
+			deleteItemButton.Text = "Delete";
+			toolTip.SetToolTip(deleteItemButton, "Delete the selected saved items.");
+			deleteItemButton.UseVisualStyleBackColor = true;
+			deleteItemButton.Click += new EventHandler(OnDeleteItemClicked);
 			//
 			//statisticsPage
 			//

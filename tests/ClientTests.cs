@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AOCrafter.Client;
 using AOCrafter.Client.Data;
@@ -39,6 +41,7 @@ public class ClientTests : IDisposable
         mBracer = Saved(make);
         Saved(New(tool, raw, plain, ProcessFlags.LinkProcess, SkillName.Weapon_Smithing, 2m));
         Program.MySkills.Clear();
+        Program.Settings.Load();
     }
 
     public void Dispose()
@@ -83,14 +86,14 @@ public class ClientTests : IDisposable
         return control;
     }
 
-    private T Get<T>(string name) where T : Control
+    private T Get<T>(string name, Control root = null) where T : Control
     {
-        return (T)mForm.Controls.Find(name, true).Single();
+        return (T)(root ?? mForm).Controls.Find(name, true).Single();
     }
 
-    private string[] Rows(string list)
+    private string[] Rows(string list, Control root = null)
     {
-        return Get<ListView>(list).Items.Cast<ListViewItem>()
+        return Get<ListView>(list, root).Items.Cast<ListViewItem>()
             .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
     }
 
@@ -114,6 +117,69 @@ public class ClientTests : IDisposable
         Assert.Equal(1, changed);
         Assert.Equal(150, box.QL);
         Assert.Equal("2|Etched Shard (QL 120)|Plain Bracer (QL 150)|Set Bracer (QL 150)|Mechanical Engineering 750|1", Rows("stepsList")[1]);
+    }
+
+    [Fact]
+    public void MainFormCalculatesWhatTheSelectionBoxPicksAndKeepsItsQLInStep()
+    {
+        using (MainForm main = new MainForm()) {
+            main.Show();
+            Application.DoEvents();
+            SelectionBox selection = Get<SelectionBox>("selectionBox", main);
+            ComboBox group = Get<ComboBox>("groupBox", selection), tradeskills = Get<ComboBox>("tradeskillBox", selection);
+            group.SelectedIndex = group.FindStringExact("Armor");
+            tradeskills.SelectedIndex = tradeskills.FindStringExact(mBracer.ToString());
+            Get<NumericUpDown>("qlBox", selection).Value = 150;
+            Get<Button>("calcButton", selection).PerformClick();
+
+            TradeskillBox box = main.Controls.OfType<TradeskillBox>().Single();
+            Assert.Equal("2|Etched Shard (QL 120)|Plain Bracer (QL 150)|Set Bracer (QL 150)|Mechanical Engineering 750|1", Rows("stepsList", box)[1]);
+            Get<NumericUpDown>("qlBox", box).Value = 90;
+            Assert.Equal(90, selection.QL);
+        }
+    }
+
+    [Fact]
+    public void PickedAlternativeRecalculatesTheStepWithIt()
+    {
+        Show(new TradeskillBox()).SetTradeskill(mBracer, 100, false);
+        ListView steps = Get<ListView>("stepsList");
+        steps.Items[0].Selected = true;
+        Get<Button>("sourceButton").PerformClick();
+        ContextMenuStrip menu = ShownMenu();
+        menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "Steady Hands").PerformClick();
+        menu.Close();
+        Assert.Equal("1|Steady Hands (QL 1)|Raw Shard (QL 80)|Etched Shard (QL 80)|Chemistry 360|1", Rows("stepsList")[0]);
+    }
+
+    /// <summary>
+    /// The context menu on screen; Mono keeps every ToolStrip in ToolStripManager.toolstrips.
+    /// </summary>
+    private static ContextMenuStrip ShownMenu()
+    {
+        var strips = (List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        return strips.Select(r => r.Target).OfType<ContextMenuStrip>().Single(m => m.Visible);
+    }
+
+    [Fact]
+    public void LinkedTradeskillOpensInOneWindowThatIsReused()
+    {
+        Show(new TradeskillBox()).SetTradeskill(mBracer, 100, false);
+        ListBox linked = Get<ListBox>("linkedList");
+        linked.SelectedIndex = 0;
+        MethodInfo doubleClick = typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
+        doubleClick.Invoke(linked, new object[] { EventArgs.Empty });
+        LinkedProcessForm form = Application.OpenForms.OfType<LinkedProcessForm>().Single();
+        Assert.Equal("Tradeskill: Plain Bracer", form.Text);
+        Assert.Equal("1|Etching Tool (QL 100)|Raw Shard (QL 100)|Plain Bracer (QL 100)|Weapon Smithing 200|1",
+            Rows("stepsList", form).Single());
+
+        form.Close();
+        Assert.False(form.Visible);
+        doubleClick.Invoke(linked, new object[] { EventArgs.Empty });
+        Assert.True(form.Visible);
+        Assert.Same(form, Application.OpenForms.OfType<LinkedProcessForm>().Single());
+        form.Close();
     }
 
     [Fact]

@@ -74,7 +74,7 @@ namespace Zenvodor.Controls
         public LabelPosition LabelPosition
         {
             get { return mLabelPosition; }
-            set { mLabelPosition = value; Invalidate(); }
+            set { mLabelPosition = value; }
         }
 
         private int ThumbX

@@ -84,10 +84,10 @@ namespace AOCrafter.Client
             if (mTradeskill != null) {
                 qlSlider.Minimum = mTradeskill.LowQL;
                 qlSlider.Maximum = mTradeskill.HighQL;
-                qlSlider.Enabled = !mTradeskill.StaticQL;
+                qlSlider.Enabled = !mTradeskill.StaticQL && !maxQLButton.Checked;
                 qlBox.Minimum = mTradeskill.LowQL;
                 qlBox.Maximum = mTradeskill.HighQL;
-                qlBox.Enabled = !mTradeskill.StaticQL;
+                qlBox.Enabled = !mTradeskill.StaticQL && !maxQLButton.Checked;
                 maxQLButton.Enabled = !mTradeskill.StaticQL;
             }
             else
@@ -115,6 +115,7 @@ namespace AOCrafter.Client
         private void OnMaxQLCheckedChanged(object sender, EventArgs e)
         {
             qlSlider.Enabled = !maxQLButton.Checked;
+            qlBox.Enabled = !maxQLButton.Checked;
         }
 
         private void OnCalcClicked(object sender, EventArgs e)
@@ -134,8 +135,8 @@ namespace AOCrafter.Client
             // is cleared.
             if (e.Index < 0)
                 return;
-            using (var brush = new SolidBrush(e.ForeColor)) {
-                var sf = new StringFormat();
+            using (var brush = new SolidBrush(e.ForeColor))
+            using (var sf = new StringFormat()) {
                 sf.Alignment = StringAlignment.Near;
                 sf.LineAlignment = StringAlignment.Center;
                 e.Graphics.DrawString(groupBox.Items[e.Index].ToString(), e.Font, brush, e.Bounds, sf);
@@ -176,8 +177,8 @@ namespace AOCrafter.Client
                     expText = "LoX";
                     break;
             }
-            using (var brush = new SolidBrush(e.ForeColor)) {
-                var sf = new StringFormat();
+            using (var brush = new SolidBrush(e.ForeColor))
+            using (var sf = new StringFormat()) {
                 sf.LineAlignment = StringAlignment.Center;
                 // mark the tradeskill with it's expansion color and text
                 if (expColor != Color.Empty) {

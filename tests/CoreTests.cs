@@ -230,6 +230,28 @@ public class CoreTests : IClassFixture<CoreDatabase>
         Assert.Equal(new[] { "Etched Lumenite Shard", "Lumenite-Set Bracer" }, Tradeskill.FromGroup("Lumenite").Select(t => t.Name));
         Assert.Contains("Lumenite", Tradeskill.GroupNames.Cast<string>());
         Assert.Contains("Other", Tradeskill.GroupNames.Cast<string>());
+
+        // What a search (etched through both of its processes), the group or GetAll reads again
+        // is the instance already loaded.
+        Assert.Same(etched, Tradeskill.Search(new[] { "Raw", "Shard" }).Single(t => t.Id == etched.Id));
+        Assert.Same(bracer, Tradeskill.FromGroup("Lumenite").Single(t => t.Id == bracer.Id));
+        Assert.Same(etched, Tradeskill.GetAll().Single(t => t.Id == etched.Id));
+        Assert.Same(etched, Tradeskill.Load(mDb.Etched));
+
+        // Equal tradeskills hash alike, so a renamed one is still found in a set.
+        Tradeskill draft = new Tradeskill { Name = "Draft" };
+        var drafts = new System.Collections.Generic.HashSet<Tradeskill> { draft };
+        draft.Name = "Renamed draft";
+        Assert.Contains(draft, drafts);
+    }
+
+    [Fact]
+    public void DisposingACopiedNodeLeavesTheProcessItShares()
+    {
+        Process main = Process.Load(mDb.Main);
+        ProcessNode original = ProcessNodeCollection.Create(new ProcessList { main }, true)[0];
+        new ProcessNode(null, original).Dispose();
+        Assert.Same(main, Process.Load(mDb.Main));
     }
 
     [Fact]

@@ -16,6 +16,7 @@ namespace AOCrafter.Core
         private ProcessNodeCollection mSources;
         private ProcessNodeCollection mTargets;
         private bool mDisposed;
+        private bool mCopy;
 
         public ProcessNode(ProcessNodeCollection owner)
         {
@@ -26,11 +27,12 @@ namespace AOCrafter.Core
 
         /// <summary>
         /// Deep-copies both subtrees under the new owner. The Process instance itself is shared
-        /// with other.
+        /// with other, which keeps disposing it.
         /// </summary>
         public ProcessNode(ProcessNodeCollection owner, ProcessNode other)
         {
             this.mProcess = other.mProcess;
+            this.mCopy = true;
             this.mCount = other.mCount;
             this.mOwner = owner;
             this.mSources = new ProcessNodeCollection(this, other.mSources);
@@ -43,7 +45,8 @@ namespace AOCrafter.Core
         }
 
         /// <summary>
-        /// Also disposes the Process, which copies made by the other constructor share.
+        /// Also disposes the Process, unless this node is a copy made by the other constructor or
+        /// has no Process yet.
         /// </summary>
         private void Dispose(bool disposing)
         {
@@ -51,7 +54,10 @@ namespace AOCrafter.Core
             {
                 this.mSources.Dispose();
                 this.mTargets.Dispose();
-                this.mProcess.Dispose();
+                if (!this.mCopy && (this.mProcess != null))
+                {
+                    this.mProcess.Dispose();
+                }
             }
             this.mDisposed = true;
         }
@@ -63,7 +69,7 @@ namespace AOCrafter.Core
 
         public bool Equals(ProcessNode other)
         {
-            return ((other != null) && this.mProcess.Equals(other.mProcess));
+            return ((other != null) && object.Equals(this.mProcess, other.mProcess));
         }
 
         public override bool Equals(object obj)

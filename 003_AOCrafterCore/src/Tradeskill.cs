@@ -395,7 +395,7 @@ namespace AOCrafter.Core
 
                 foreach (SQLiteResult result in results)
                 {
-                    Tradeskill item = new Tradeskill(result);
+                    Tradeskill item = FromRow(result);
                     // Once any matching tradeskill carries NoRecursion, recursion stays off. That
                     // holds for the rest of this process and for every later process in the list.
                     if (Flag.IsSet(item.mFlags, TradeskillFlags.NoRecursion))
@@ -433,7 +433,7 @@ namespace AOCrafter.Core
 
             foreach (var row in rows)
             {
-                tradeskills.Add(new Tradeskill(row));
+                tradeskills.Add(FromRow(row));
             }
 
             return tradeskills;
@@ -461,10 +461,25 @@ namespace AOCrafter.Core
 
             foreach (var row in rows)
             {
-                tradeskills.Add(new Tradeskill(row));
+                tradeskills.Add(FromRow(row));
             }
 
             return tradeskills;
+        }
+
+        /// <summary>
+        /// The cached instance for the row's id, so a row read again is not built and cached twice.
+        /// Only an id not cached yet gets a new instance, which caches itself.
+        /// </summary>
+        private static Tradeskill FromRow(SQLiteResult row)
+        {
+            Int32 id = Convert.ToInt32(row["_id"]);
+            if (DatabaseManager.Tradeskills.Contains(id))
+            {
+                return DatabaseManager.Tradeskills[id];
+            }
+
+            return new Tradeskill(row);
         }
 
         /// <summary>
@@ -667,12 +682,9 @@ namespace AOCrafter.Core
         /// <returns></returns>
         public override int GetHashCode()
         {
+            // Only the id, which is all that Equals compares.
             return HashCode.Start
-                .Hash(mId)
-                .Hash(mName)
-                .Hash(mGroupName)
-                .Hash(mExpansion)
-                .Hash(mProcesses);
+                .Hash(mId);
         }
 
         /// <summary>

@@ -211,6 +211,17 @@ public class CoreTests : IClassFixture<CoreDatabase>
 
         Assert.False(bracer.Calculate(Skills(SkillName.Mechanical_Engineering, 3, SkillName.Chemistry, 1000)));
         Assert.False(bracer.Calculate(Skills(SkillName.Mechanical_Engineering, 600)));   // Chemistry not set
+
+        // The alternative's shard is made at 0.8 x QL: 3 x 0.8 x 166 Chemistry is within 400.
+        Process alt = Process.Load(mDb.Alt);
+        Assert.True(new Tradeskill(new ProcessList { alt }).Calculate(Skills(SkillName.Mechanical_Engineering, 800, SkillName.Chemistry, 400)));
+        Assert.Equal(166, alt.FinalResult.QL);
+
+        // The highest need of a skill is taken from the steps, but their own values stay.
+        Process low = new Process(Process.Load(mDb.Link));
+        low.Skills[SkillName.Chemistry].Value = 0.2m;
+        Assert.True(new Tradeskill(new ProcessList { low, Process.Load(mDb.Link) }).Calculate(Skills(SkillName.Chemistry, 1000)));
+        Assert.Equal(0.2m, low.Skills[SkillName.Chemistry].Value);
     }
 
     [Fact]

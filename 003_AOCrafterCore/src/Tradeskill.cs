@@ -500,8 +500,8 @@ namespace AOCrafter.Core
                 // The search starts at the highest QL of the selected process and works downward.
                 int ql = Nodes.SelectedNode.Process.HighQL;
 
-                // 0.1 is the base scale applied to skill requirements of the top-level processes.
-                SkillsList multipliers = GetMultipliers(Nodes, 0.1m);
+                // The top-level processes are made at the QL itself, so their skills keep a scale of 1.
+                SkillsList multipliers = GetMultipliers(Nodes, 1m);
 
                 do
                 {
@@ -546,18 +546,18 @@ namespace AOCrafter.Core
                 // merge process skills first, so they can be overridden
                 MergeSkills(result, node.Process.Skills, qlMultiplier);
 
-                // The process multiplier scales whichever side is not primary. Example: at 0.1
-                // with a process multiplier of 2, the primary side stays at 0.1 and the other side
-                // uses 0.2.
+                // The process multiplier scales whichever side is not primary. Example: at 1 with a
+                // process multiplier of 0.8, the primary side stays at 1 and the other side uses
+                // 0.8. The branches come back scaled already, so they are merged at 1.
                 if (Flag.IsSet(node.Process.Flags, ProcessFlags.SourceIsPrimary))
                 {
-                    MergeSkills(result, GetMultipliers(node.Sources, qlMultiplier), qlMultiplier);
-                    MergeSkills(result, GetMultipliers(node.Targets, qlMultiplier * node.Process.Multiplier), qlMultiplier * node.Process.Multiplier);
+                    MergeSkills(result, GetMultipliers(node.Sources, qlMultiplier), 1m);
+                    MergeSkills(result, GetMultipliers(node.Targets, qlMultiplier * node.Process.Multiplier), 1m);
                 }
                 else
                 {
-                    MergeSkills(result, GetMultipliers(node.Sources, qlMultiplier * node.Process.Multiplier), qlMultiplier * node.Process.Multiplier);
-                    MergeSkills(result, GetMultipliers(node.Targets, qlMultiplier), qlMultiplier);
+                    MergeSkills(result, GetMultipliers(node.Sources, qlMultiplier * node.Process.Multiplier), 1m);
+                    MergeSkills(result, GetMultipliers(node.Targets, qlMultiplier), 1m);
                 }
             }
 
@@ -583,9 +583,9 @@ namespace AOCrafter.Core
                 }
                 else
                 {
-                    // A skill not yet present is added as the same object and is not scaled by
-                    // qlModifier.
-                    left.Add(skill);
+                    // A skill not yet present is added as a copy scaled by qlModifier, so the
+                    // process's own skill is never changed.
+                    left.Add(new Skill(skill) { Value = skill.Value * qlModifier });
                 }
             }
         }

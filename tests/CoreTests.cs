@@ -124,6 +124,21 @@ public class CoreTests : IClassFixture<CoreDatabase>
         Assert.Equal(new[] { 290500 }, mDb.Ids("nanos"));                 // only through the bracer's Cast_Nano
         Assert.Equal(new[] { 290901, 290902, 290903, 290904, 290905, 290906, 290908 }, mDb.Ids("icons"));
         Assert.Equal("partial", AO.DatabaseManager.ItemsDatabase.GetValue("type", AO.DatabaseManager.FullPath));
+
+        // A record that fails to parse ends the update: its temporary database is dropped, and
+        // the next update can write one again.
+        string broken = Path.Combine(mDb.Folder, "broken");
+        foreach (string file in Directory.GetFiles(mDb.Game, "*", SearchOption.AllDirectories))
+        {
+            string copy = broken + file.Substring(mDb.Game.Length);
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        File.WriteAllText(Path.Combine(broken, "cd_image", "data", "db", "1000020", "290099"), "ql high\n");
+        Assert.Throws<FormatException>(() => DatabaseManager.UpdateItems(broken, 1, true));
+        Assert.False(File.Exists(Path.Combine(mDb.Folder, "tempdb.db3")));
+        DatabaseManager.UpdateItems(mDb.Game, 1, true);
+        Assert.Equal(mDb.FullCounts[0], mDb.Ids("items").Length);
     }
 
     [Fact]

@@ -531,17 +531,18 @@ namespace AOCrafter.Core
                 stopWatch.Stop();
                 name = "Finished! (In ";
 
-                if (stopWatch.Elapsed.Hours > 0)
-                    name += stopWatch.Elapsed.Hours + " Hours, ";
+                // The seconds are rounded using the millisecond part before the parts are read.
+                // For 2 min 14.6 s the message reads "2 Minutes and 15 Seconds", and a 59.6 s
+                // remainder carries into the next minute.
+                TimeSpan elapsed = stopWatch.Elapsed;
+                if (elapsed.Milliseconds > 500)
+                    elapsed += TimeSpan.FromSeconds(1);
 
-                // The seconds are rounded using the millisecond part. For 2 min 14.6 s the message
-                // reads "2 Minutes and 15 Seconds". A 59.6 s remainder shows as 60 seconds.
-                int ms = stopWatch.Elapsed.Seconds;
-                if (stopWatch.Elapsed.Milliseconds > 500)
-                    ms++;
+                if (elapsed.Hours > 0)
+                    name += elapsed.Hours + " Hours, ";
 
                 name += String.Format("{0} Minutes and {1} Seconds.",
-                    stopWatch.Elapsed.Minutes, ms);
+                    elapsed.Minutes, elapsed.Seconds);
                 
                 progTask.Text = name;
 
@@ -560,9 +561,23 @@ namespace AOCrafter.Core
                     File.Delete(db.FileName);
                 }
             }
+            catch (Exception)
+            {
+                // Any other failure drops the temporary database too, which rolls its transaction
+                // back and releases the file, opens the items database again when the swap had
+                // closed it, and finishes the form before passing on.
+                if (db != null)
+                {
+                    db.Close();
+                    File.Delete(db.FileName);
+                }
+                if (!AO.DatabaseManager.ItemsDatabase.IsLoaded)
+                    AO.DatabaseManager.Open();
+                progForm.Finish();
+                throw;
+            }
 
-            // This runs after both success and cancel. An exception other than a cancel skips it
-            // and leaves the form open.
+            // This runs after both success and cancel.
             progForm.Finish();
         }
 
@@ -756,13 +771,14 @@ namespace AOCrafter.Core
         }
 
         /// <summary>
-        /// Loading from a row registers the instance in the shared cache under its id. This
-        /// constructor does not subscribe to ListChanged, so QLs are computed only once here.
+        /// Loading from a row registers the instance in the shared cache under its id. Like the
+        /// other constructor it follows ListChanged, so QLs are computed again on each change.
         /// </summary>
         public ProcItem(Zenvodor.Data.AO.SQLiteResult row)
         {
             mId = Convert.ToInt32(row["_id"]);
             mItems = AOItemList.FromByteArray((byte[])row["items"]);
+            mItems.ListChanged += OnItemsChanged;
             UpdateQLs();
             // Cache.Add is called for each row loaded, so Search and GetAll may register an id
             // that is already cached.

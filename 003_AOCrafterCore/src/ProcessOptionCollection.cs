@@ -51,13 +51,18 @@ namespace AOCrafter.Core
         /// </summary>
         private ContextMenuStrip CreateGroupedMenu(int ql)
         {
-            ContextMenuStrip result;
+            ContextMenuStrip result = null;
             int limit = 3;
             int num2 = 0;
             do
             {
                 int num3;
                 int num4;
+                // A retry builds a new menu, so the one before it is released.
+                if (result != null)
+                {
+                    result.Dispose();
+                }
                 result = this.CreateGroupedMenu(ql, limit, out num3, out num4);
                 if (num2 == num3)
                 {

@@ -63,17 +63,19 @@ namespace AOCrafter.Core
                 XmlWriterSettings settings = new XmlWriterSettings();
                 settings.CloseOutput = true;
                 settings.Indent = true;
-                XmlWriter writer = XmlWriter.Create("SearchHistory.xml", settings);
-                writer.WriteStartDocument();
-                writer.WriteStartElement("Root");
-                foreach (string str in items)
+                using (XmlWriter writer = XmlWriter.Create("SearchHistory.xml", settings))
                 {
-                    writer.WriteElementString("String", str);
+                    writer.WriteStartDocument();
+                    writer.WriteStartElement("Root");
+                    foreach (string str in items)
+                    {
+                        writer.WriteElementString("String", str);
+                    }
+                    writer.WriteEndElement();
+                    writer.WriteEndDocument();
+                    writer.Flush();
+                    writer.Close();
                 }
-                writer.WriteEndElement();
-                writer.WriteEndDocument();
-                writer.Flush();
-                writer.Close();
             }
         }
     }

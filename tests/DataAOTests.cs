@@ -109,6 +109,14 @@ public class DataAOTests : IClassFixture<ExtractedDatabase>
     }
 
     [Fact]
+    public void InsertStoresAValueWithBraces()
+    {
+        Database db = DatabaseManager.ItemsDatabase;
+        db.Insert("localdb", "braces", "/games/{AO}/");
+        Assert.Equal("/games/{AO}/", db.GetValue("braces"));
+    }
+
+    [Fact]
     public void InterpolateGivesValuesBetweenLowAndHighAndClipsTheQL()
     {
         AOItemList list = AOItemList.FromByteArray(IntArray.ToByteArray(new[] { 290040, 290041 }));

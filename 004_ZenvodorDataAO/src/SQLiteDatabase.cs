@@ -265,9 +265,10 @@ namespace Zenvodor.Data.AO
             if (command == null)
                 return;
 
-            // Arguments are spliced in with string.Format, so any literal brace in the SQL text
-            // must be doubled.
-            command.CommandText = string.Format(sql, args);
+            // Arguments are spliced in with string.Format, so with arguments any literal brace in
+            // the SQL text must be doubled. SQL without arguments, such as the finished SQL that
+            // Insert builds, is taken as it is.
+            command.CommandText = args.Length == 0 ? sql : string.Format(sql, args);
             // Statements beginning with SELECT in any case go through a reader, and everything
             // else through ExecuteNonQuery. Trimmed text shorter than six characters throws here.
             if (sql.Trim().Substring(0, 6).ToUpper() == "SELECT")

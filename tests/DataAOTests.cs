@@ -109,6 +109,20 @@ public class DataAOTests : IClassFixture<ExtractedDatabase>
     }
 
     [Fact]
+    public void ItemsLoadedSeparatelyWithTheSameDataAreEqual()
+    {
+        Item first = Item.Search(new[] { "Bracer" }).Single(i => i.Id == 290040);
+        Item second = Item.Search(new[] { "Bracer" }).Single(i => i.Id == 290040);
+        Assert.NotSame(first, second);
+        Assert.True(first == second);
+        Assert.Equal(first.GetHashCode(), second.GetHashCode());
+        first.AnimSets.Add(new AnimSoundSet { Key = 1, AnimList = new[] { 7, 8 } });
+        second.AnimSets.Add(new AnimSoundSet { Key = 1, AnimList = new[] { 7, 8 } });
+        Assert.True(first.Equals(second));
+        Assert.False(first == Item.Load(290041));
+    }
+
+    [Fact]
     public void InsertStoresAValueWithBraces()
     {
         Database db = DatabaseManager.ItemsDatabase;

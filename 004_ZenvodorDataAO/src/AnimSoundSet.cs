@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Zenvodor.Data.AO
 {
-    public struct AnimSoundSet
+    public struct AnimSoundSet : IEquatable<AnimSoundSet>
     {
         public int Key;
         public int[] AnimList;
@@ -47,6 +48,14 @@ namespace Zenvodor.Data.AO
                 new SQLiteArgument("data", System.Data.DbType.Binary, IntArray.ToByteArray(AnimList))
             };
             db.Update(table, args);
+        }
+
+        /// <summary>
+        /// Equal when the keys match and both lists hold the same entries in the same order.
+        /// </summary>
+        public bool Equals(AnimSoundSet other)
+        {
+            return Key == other.Key && AnimList.SequenceEqual(other.AnimList);
         }
     }
 }

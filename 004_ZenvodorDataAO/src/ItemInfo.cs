@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Zenvodor.Utilities;
 using Zenvodor.Controls.HtmlRenderer;
 
@@ -649,12 +650,12 @@ namespace Zenvodor.Data.AO
                 .Hash(mType)
                 .Hash(mQL)
                 .Hash(mAttributes)
-                .Hash(mAttack)
-                .Hash(mDefense)
-                .Hash(mActions)
+                .Hash(mAttack.Count)
+                .Hash(mDefense.Count)
+                .Hash(mActions.Count)
                 .Hash(mEvents)
-                .Hash(mAnimSets)
-                .Hash(mSoundSets);
+                .Hash(mAnimSets.Count)
+                .Hash(mSoundSets.Count);
         }
 
         public bool Equals(ItemInfo other)
@@ -696,17 +697,17 @@ namespace Zenvodor.Data.AO
                 return false;
             }
 
-            if (mAttack != other.mAttack)
+            if (!mAttack.SequenceEqual(other.mAttack))
             {
                 return false;
             }
 
-            if (mDefense != other.mDefense)
+            if (!mDefense.SequenceEqual(other.mDefense))
             {
                 return false;
             }
 
-            if (mActions != other.mActions)
+            if (!mActions.Equals(other.mActions))
             {
                 return false;
             }
@@ -716,12 +717,12 @@ namespace Zenvodor.Data.AO
                 return false;
             }
 
-            if (mAnimSets != other.mAnimSets)
+            if (!mAnimSets.SequenceEqual(other.mAnimSets))
             {
                 return false;
             }
 
-            if (mSoundSets != other.mSoundSets)
+            if (!mSoundSets.SequenceEqual(other.mSoundSets))
             {
                 return false;
             }

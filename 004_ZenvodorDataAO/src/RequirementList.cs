@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Zenvodor.Data.AO
 {
@@ -7,7 +8,7 @@ namespace Zenvodor.Data.AO
     /// Ordered requirement list in the game's postfix-like order. It is rendered back to front so
     /// that target and logic operators come before the terms they govern.
     /// </summary>
-    public class RequirementList : List<Requirement>
+    public class RequirementList : List<Requirement>, IEquatable<RequirementList>
     {
         private ItemInfo mOwner;
 
@@ -111,6 +112,15 @@ namespace Zenvodor.Data.AO
             }
             while(indentCount-->0) ret += "</div>";
             return ret;
+        }
+
+        /// <summary>
+        /// Equal when both hold equal requirements in the same order; the owner is not part of
+        /// equality.
+        /// </summary>
+        public bool Equals(RequirementList other)
+        {
+            return other != null && this.SequenceEqual(other);
         }
     }
 }

@@ -153,8 +153,9 @@ namespace Zenvodor.Data.AO
 		private static Bitmap FromByteArray(byte[] bytes)
 		{
 			Bitmap image = null;
-			using (MemoryStream stream = new MemoryStream(bytes))
-				image = (Bitmap)Bitmap.FromStream(stream);
+			// The stream is left open: GDI+ reads from it for as long as the bitmap lives.
+			MemoryStream stream = new MemoryStream(bytes);
+			image = (Bitmap)Bitmap.FromStream(stream);
 			return image;
 		}
 		private static byte[] ToByteArray(Bitmap image)

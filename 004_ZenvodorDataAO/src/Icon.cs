@@ -82,6 +82,7 @@ namespace Zenvodor.Data.AO
 			var args = new[] {
 				new SQLiteArgument("_id", System.Data.DbType.Int32, id),
 				new SQLiteArgument("bytes", System.Data.DbType.Binary, ToByteArray(image)) };
+			image.Dispose();
 			db.Update("icons", args);
 		}
 		
@@ -195,7 +196,10 @@ namespace Zenvodor.Data.AO
 					gfx.DrawImageUnscaledAndClipped(ne, rNw);
 				}
 
-				// The original image is not disposed here; only the reference is replaced.
+				// The halves and the original image are released before the reference is replaced.
+				nw.Dispose();
+				ne.Dispose();
+				image.Dispose();
 				image = n;
 			}
 

@@ -387,20 +387,20 @@ namespace Zenvodor.Data.AO
                 Open();
 
                 sw.Stop();
+                TimeSpan elapsed = sw.Elapsed;
+                // Seconds are rounded up when the fraction is over half, carrying into the minutes
+                // and hours: 12.6 s shows as 13, 59.6 s as 1 minute and 0 seconds. Minutes and
+                // Seconds are the 0–59 components, and hours appear only when non-zero.
+                if (elapsed.Milliseconds > 500)
+                {
+                    elapsed += TimeSpan.FromSeconds(1);
+                }
                 string time = "Finished! (In ";
-                if (sw.Elapsed.Hours > 0)
+                if (elapsed.Hours > 0)
                 {
-                    time += sw.Elapsed.Hours + " Hours, ";
+                    time += elapsed.Hours + " Hours, ";
                 }
-                int seconds = sw.Elapsed.Seconds;
-                // Seconds are rounded up when the fraction is over half. 12.6 s shows as 13.
-                // Minutes and Seconds are the 0–59 components, and hours appear only when
-                // non-zero.
-                if (sw.Elapsed.Milliseconds > 500)
-                {
-                    seconds++;
-                }
-                time += String.Format("{0} Minutes and {1} Seconds)", sw.Elapsed.Minutes, seconds);
+                time += String.Format("{0} Minutes and {1} Seconds)", elapsed.Minutes, elapsed.Seconds);
                 pd.Text = time;
                 pd.Finish();
             }
@@ -413,6 +413,18 @@ namespace Zenvodor.Data.AO
                     edb.Close();
                     File.Delete(edb.FileName);
                 }
+            }
+            catch (Exception)
+            {
+                // Any other failure closes the temporary database, which rolls its transaction
+                // back and releases the file, and finishes the progress form before passing on.
+                if (edb != null)
+                {
+                    RaiseDatabaseClosing(edb);
+                    edb.Close();
+                }
+                progress.Finish();
+                throw;
             }
             progress.Finish();
         }

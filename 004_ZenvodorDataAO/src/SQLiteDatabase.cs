@@ -64,7 +64,9 @@ namespace Zenvodor.Data.AO
         {
             // With FailIfMissing false, a missing file is created. IsLoaded and the command are
             // set only once the connection reports Open, and until then the query methods return
-            // early.
+            // early. A connection this instance already holds is closed first, so opening again,
+            // e.g. another file, releases the previous one.
+            Close();
             connection = new SQLiteConnection(string.Format("Data Source={0}; Version=3; FailIfMissing={1};", fileName, failIfMissing));
             connection.Open();
             if (connection.State == System.Data.ConnectionState.Open)

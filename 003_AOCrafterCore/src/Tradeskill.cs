@@ -500,7 +500,8 @@ namespace AOCrafter.Core
                 // The search starts at the highest QL of the selected process and works downward.
                 int ql = Nodes.SelectedNode.Process.HighQL;
 
-                // The top-level processes are made at the QL itself, so their skills keep a scale of 1.
+                // The top-level processes are made at the QL itself, so their skills keep a scale
+                // of 1.
                 SkillsList multipliers = GetMultipliers(Nodes, 1m);
 
                 do

@@ -14,7 +14,7 @@ namespace AOCrafter.Client
 		System.ComponentModel.IContainer components;
 		private PictureBox splashBox;
 		private TradeskillBox tradeskillBox;
-		private Line line1;
+		private Line separatorLine;
 		private SelectionBox selectionBox;
 		private PopupButton searchButton;
 		private Button settingsButton;
@@ -104,7 +104,7 @@ namespace AOCrafter.Client
 			toolTip = new ToolTip(components);
 			settingsButton = new Button();
 			searchButton = new PopupButton();
-			line1 = new Line();
+			separatorLine = new Line();
 			splashBox = new PictureBox();
 			selectionBox = new SelectionBox();
 			tradeskillBox = new TradeskillBox();
@@ -133,12 +133,12 @@ namespace AOCrafter.Client
 			toolTip.SetToolTip(searchButton, "Search for items.");
 			searchButton.UseVisualStyleBackColor = true;
 			//
-			//line1
+			//separatorLine
 			//
-			line1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-			line1.Location = new System.Drawing.Point(0, 90);
-			line1.Name = "line1";
-			line1.Size = new System.Drawing.Size(474, 10);
+			separatorLine.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			separatorLine.Location = new System.Drawing.Point(0, 90);
+			separatorLine.Name = "separatorLine";
+			separatorLine.Size = new System.Drawing.Size(474, 10);
 			//
 			//splashBox
 			//
@@ -179,7 +179,7 @@ namespace AOCrafter.Client
 			Controls.Add(settingsButton);
 			Controls.Add(searchButton);
 			Controls.Add(selectionBox);
-			Controls.Add(line1);
+			Controls.Add(separatorLine);
 			Controls.Add(tradeskillBox);
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			Icon = (System.Drawing.Icon)resources.GetObject("$this.Icon");

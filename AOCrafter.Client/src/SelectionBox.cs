@@ -184,8 +184,8 @@ namespace AOCrafter.Client
                 if (expColor != Color.Empty) {
                     // The gradient runs from the item background to the expansion colour. The tag
                     // is right-aligned and the name left-aligned on the same line.
-                    using (var eb = GradientBrush.Create(e.Bounds, e.BackColor, expColor, GradientMode.Diagonal)) {
-                        e.Graphics.FillRectangle(eb, e.Bounds);
+                    using (var expBrush = GradientBrush.Create(e.Bounds, e.BackColor, expColor, GradientMode.Diagonal)) {
+                        e.Graphics.FillRectangle(expBrush, e.Bounds);
                         sf.Alignment = StringAlignment.Far;
                         e.Graphics.DrawString(expText, e.Font, brush, e.Bounds, sf);
                     }

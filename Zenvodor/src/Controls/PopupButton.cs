@@ -75,8 +75,7 @@ namespace Zenvodor.Controls
                 mPopup.Controls.Add(mContent);
             }
             Rectangle button = RectangleToScreen(ClientRectangle);
-            Size size = mPopup.Size;
-            mPopup.Location = new Point(button.Left - size.Width, button.Top);
+            mPopup.Location = new Point(button.Left - mPopup.Size.Width, button.Top);
             mPopup.Show(FindForm());
             mPopup.Activate();
             mContent.Focus();

@@ -35,9 +35,9 @@ public class ClientTests : IDisposable
         ProcItem tool = Saved(1, "Etching Tool", 100), hands = Saved(2, "Steady Hands", 1);
         ProcItem raw = Saved(3, "Raw Shard", 1, 200), etched = Saved(5, "Etched Shard", 1, 200);
         ProcItem plain = Saved(7, "Plain Bracer", 1, 200), bracer = Saved(9, "Set Bracer", 1, 200);
-        Saved(New(tool, raw, etched, 0, SkillName.Chemistry, 3.5m));
-        Process make = New(etched, plain, bracer, 0, SkillName.Mechanical_Engineering, 5m);
-        Saved(New(hands, raw, etched, 0, SkillName.Chemistry, 4.5m));
+        Saved(New(tool, raw, etched, ProcessFlags.None, SkillName.Chemistry, 3.5m));
+        Process make = New(etched, plain, bracer, ProcessFlags.None, SkillName.Mechanical_Engineering, 5m);
+        Saved(New(hands, raw, etched, ProcessFlags.None, SkillName.Chemistry, 4.5m));
         mBracer = Saved(make);
         Saved(New(tool, raw, plain, ProcessFlags.LinkProcess, SkillName.Weapon_Smithing, 2m));
         Program.MySkills.Clear();

@@ -116,7 +116,7 @@ public class CoreTests : IClassFixture<CoreDatabase>
     public void UpdateItemsTakesTheNamedItemsWhatTheirRecordsReachAndTheirIcons()
     {
         string db = Path.Combine(mDb.Game, "cd_image", "data", "db");
-        Assert.Equal(new[] { "1000020", "1040005", "1010008" }.Select(type => Directory.GetFiles(Path.Combine(db, type)).Length), mDb.FullCounts);
+        Assert.Equal(new[] { AO.ResourceType.Item, AO.ResourceType.Nano, AO.ResourceType.Icon }.Select(type => Directory.GetFiles(Path.Combine(db, type.ToString())).Length), mDb.FullCounts);
 
         DatabaseManager.UpdateItems(mDb.Game, 1, false);
         int[] named = { 290001, 290010, 290011, 290012, 290013, 290020, 290021, 290022, 290023, 290030, 290031, 290040, 290041 };
@@ -134,7 +134,7 @@ public class CoreTests : IClassFixture<CoreDatabase>
             Directory.CreateDirectory(Path.GetDirectoryName(copy));
             File.Copy(file, copy);
         }
-        File.WriteAllText(Path.Combine(broken, "cd_image", "data", "db", "1000020", "290099"), "ql high\n");
+        File.WriteAllText(Path.Combine(broken, "cd_image", "data", "db", AO.ResourceType.Item.ToString(), "290099"), "ql high\n");
         Assert.Throws<FormatException>(() => DatabaseManager.UpdateItems(broken, 1, true));
         Assert.False(File.Exists(Path.Combine(mDb.Folder, "tempdb.db3")));
         DatabaseManager.UpdateItems(mDb.Game, 1, true);

@@ -53,41 +53,41 @@ namespace AOCrafter.Core
         {
             ContextMenuStrip result = null;
             int limit = 3;
-            int num2 = 0;
+            int previousGroupCount = 0;
             do
             {
-                int num3;
-                int num4;
+                int groupCount;
+                int groupLen;
                 // A retry builds a new menu, so the one before it is released.
                 if (result != null)
                 {
                     result.Dispose();
                 }
-                result = this.CreateGroupedMenu(ql, limit, out num3, out num4);
-                if (num2 == num3)
+                result = this.CreateGroupedMenu(ql, limit, out groupCount, out groupLen);
+                if (previousGroupCount == groupCount)
                 {
                     break;
                 }
-                num2 = num3;
-                if (num4 > 0)
+                previousGroupCount = groupCount;
+                if (groupLen > 0)
                 {
-                    limit = num4 + 1;
+                    limit = groupLen + 1;
                 }
                 Application.DoEvents();
             }
-            while (num2 <= 1);
+            while (previousGroupCount <= 1);
             // A group holding a single entry turns back into a plain entry, keeping its text, icon
             // and option.
             foreach (ToolStripMenuItem item in result.Items)
             {
                 if (item.DropDownItems.Count == 1)
                 {
-                    ToolStripMenuItem item2 = item.DropDownItems[0] as ToolStripMenuItem;
-                    if (item2 != null)
+                    ToolStripMenuItem entry = item.DropDownItems[0] as ToolStripMenuItem;
+                    if (entry != null)
                     {
-                        item.Text = item2.Text;
-                        item.Image = item2.Image;
-                        item.Tag = item2.Tag;
+                        item.Text = entry.Text;
+                        item.Image = entry.Image;
+                        item.Tag = entry.Tag;
                         item.DropDownItems.Clear();
                     }
                 }

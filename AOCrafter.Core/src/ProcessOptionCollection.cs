@@ -32,8 +32,8 @@ namespace AOCrafter.Core
 
         private static ToolStripMenuItem CreateMenuItem(ProcessOption option, int ql)
         {
-            ItemRef ref2 = option.Item.GetItemRef(ql);
-            ItemInfo info = ItemParser.Interpolate(ref2);
+            ItemRef itemRef = option.Item.GetItemRef(ql);
+            ItemInfo info = ItemParser.Interpolate(itemRef);
             Zenvodor.Data.AO.Icon icon = Zenvodor.Data.AO.Icon.Load(info.Attributes[AttributeKey.Icon]);
             ToolStripMenuItem item = new ToolStripMenuItem(info.Name);
             if (icon != null)
@@ -103,24 +103,24 @@ namespace AOCrafter.Core
         {
             ContextMenuStrip strip = new ContextMenuStrip();
             Dictionary<string, ToolStripMenuItem> groups = new Dictionary<string, ToolStripMenuItem>();
-            string item = null;
+            string group = null;
             foreach (ProcessOption option in this)
             {
                 ToolStripMenuItem menuItem = CreateMenuItem(option, ql);
-                item = GetGroup(menuItem.Text, groups, limit);
-                if (string.IsNullOrEmpty(item))
+                group = GetGroup(menuItem.Text, groups, limit);
+                if (string.IsNullOrEmpty(group))
                 {
                     strip.Items.Add(menuItem);
                 }
                 else
                 {
-                    SetGroup(menuItem.Text, groups, ref item, strip);
-                    groups[item].DropDownItems.Add(menuItem);
+                    SetGroup(menuItem.Text, groups, ref group, strip);
+                    groups[group].DropDownItems.Add(menuItem);
                 }
                 Application.DoEvents();
             }
             groupCount = groups.Count;
-            groupLen = (item != null) ? item.Length : 0;
+            groupLen = (group != null) ? group.Length : 0;
             return strip;
         }
 
@@ -131,21 +131,21 @@ namespace AOCrafter.Core
         /// </summary>
         private static string GetGroup(string text, Dictionary<string, ToolStripMenuItem> groups, int limit)
         {
-            foreach (string str in groups.Keys)
+            foreach (string key in groups.Keys)
             {
-                string str2 = StringCompare.StartingSubstring(text, str);
-                if (!string.IsNullOrEmpty(str2))
+                string prefix = StringCompare.StartingSubstring(text, key);
+                if (!string.IsNullOrEmpty(prefix))
                 {
-                    str2 = str2.Trim();
-                    if (str2.Length > limit)
+                    prefix = prefix.Trim();
+                    if (prefix.Length > limit)
                     {
-                        if (str != str2)
+                        if (key != prefix)
                         {
-                            groups.Add(str2, groups[str]);
-                            groups.Remove(str);
-                            groups[str2].Text = str2;
+                            groups.Add(prefix, groups[key]);
+                            groups.Remove(key);
+                            groups[prefix].Text = prefix;
                         }
-                        return str2;
+                        return prefix;
                     }
                 }
                 Application.DoEvents();
@@ -161,11 +161,11 @@ namespace AOCrafter.Core
         {
             if (!groups.ContainsKey(group))
             {
-                foreach (string str in groups.Keys)
+                foreach (string key in groups.Keys)
                 {
-                    if (text.Contains(str))
+                    if (text.Contains(key))
                     {
-                        group = str;
+                        group = key;
                         return;
                     }
                 }

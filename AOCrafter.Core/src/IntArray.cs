@@ -18,20 +18,19 @@ namespace AOCrafter.Core
         /// </summary>
         public static byte[] ToByteArray(int[] items)
         {
-            byte[] buffer;
+            byte[] result;
             using (MemoryStream stream = new MemoryStream())
             {
-                byte[] buffer2 = BitConverter.GetBytes(items.Length);
-                stream.Write(buffer2, 0, buffer2.Length);
-                foreach (int num in items)
+                byte[] bytes = BitConverter.GetBytes(items.Length);
+                stream.Write(bytes, 0, bytes.Length);
+                foreach (int item in items)
                 {
-                    buffer2 = BitConverter.GetBytes(num);
-                    stream.Write(buffer2, 0, buffer2.Length);
+                    bytes = BitConverter.GetBytes(item);
+                    stream.Write(bytes, 0, bytes.Length);
                 }
-                buffer2 = stream.ToArray();
-                buffer = buffer2;
+                result = stream.ToArray();
             }
-            return buffer;
+            return result;
         }
 
         /// <summary>
@@ -40,16 +39,16 @@ namespace AOCrafter.Core
         /// </summary>
         public override object Invoke(object[] args)
         {
-            int num = 0;
-            int[] array = FromByteArray((byte[]) args[0]);
-            foreach (int num2 in array)
+            int matches = 0;
+            int[] values = FromByteArray((byte[]) args[0]);
+            foreach (int value in values)
             {
-                if (num2 == Convert.ToInt32(args[1]))
+                if (value == Convert.ToInt32(args[1]))
                 {
-                    num++;
+                    matches++;
                 }
             }
-            return num;
+            return matches;
         }
 
         /// <summary>
@@ -63,8 +62,8 @@ namespace AOCrafter.Core
                 List<int> list = new List<int>();
                 byte[] buffer = new byte[4];
                 stream.Read(buffer, 0, 4);
-                int num = BitConverter.ToInt32(buffer, 0);
-                for (int i = 0; i < num; i++)
+                int count = BitConverter.ToInt32(buffer, 0);
+                for (int i = 0; i < count; i++)
                 {
                     stream.Read(buffer, 0, 4);
                     int item = BitConverter.ToInt32(buffer, 0);

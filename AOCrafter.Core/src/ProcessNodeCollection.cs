@@ -110,40 +110,40 @@ namespace AOCrafter.Core
         {
             if (unique && mUniqueNodes.ContainsKey(process.Id))
             {
-                bool flag = false;
+                bool found = false;
                 foreach (ProcessNode node in nodes.TopLevel.EnumProcessesReverse())
                 {
                     if (node.Process == process)
                     {
                         node.Count++;
-                        flag = true;
+                        found = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!found)
                 {
                     nodes.Add(new ProcessNode(nodes, mUniqueNodes[process.Id]));
                 }
             }
             else
             {
-                ProcessNode item = new ProcessNode(nodes) {
+                ProcessNode node = new ProcessNode(nodes) {
                     Process = process
                 };
-                nodes.Add(item);
+                nodes.Add(node);
                 // Each new node becomes selected, so the last alternative added is the one chosen
                 // by default.
-                nodes.mSelectedIndex = nodes.IndexOf(item);
+                nodes.mSelectedIndex = nodes.IndexOf(node);
                 if (recursive)
                 {
-                    CreateChildren(process.Target, item.Targets, unique);
-                    CreateChildren(process.Source, item.Sources, unique);
+                    CreateChildren(process.Target, node.Targets, unique);
+                    CreateChildren(process.Source, node.Sources, unique);
                 }
                 if (unique)
                 {
                     // Registered only after the children are built, so a process reached again
                     // from inside its own subtree is expanded again rather than cloned.
-                    mUniqueNodes.Add(process.Id, item);
+                    mUniqueNodes.Add(process.Id, node);
                 }
             }
         }

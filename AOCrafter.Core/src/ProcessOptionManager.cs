@@ -26,8 +26,8 @@ namespace AOCrafter.Core
             int index = options.IndexOf(option);
             if (index >= 0)
             {
-                int index2 = options[index].Index;
-                if ((((current.Source != item) && (current.Source == this.mProcess.Source)) && (this.mNodes[index2].Process.Source != this.mProcess.Source)) || ((((current.Target != item) && (current.Target == this.mProcess.Target)) && (this.mNodes[index2].Process.Target != this.mProcess.Target)) || (((current.Result != item) && (current.Result == this.mProcess.Result)) && (this.mNodes[index2].Process.Result != this.mProcess.Result))))
+                int nodeIndex = options[index].Index;
+                if ((((current.Source != item) && (current.Source == this.mProcess.Source)) && (this.mNodes[nodeIndex].Process.Source != this.mProcess.Source)) || ((((current.Target != item) && (current.Target == this.mProcess.Target)) && (this.mNodes[nodeIndex].Process.Target != this.mProcess.Target)) || (((current.Result != item) && (current.Result == this.mProcess.Result)) && (this.mNodes[nodeIndex].Process.Result != this.mProcess.Result))))
                 {
                     options[index].Index = i;
                 }

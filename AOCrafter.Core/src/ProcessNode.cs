@@ -64,7 +64,7 @@ namespace AOCrafter.Core
 
         public override int GetHashCode()
         {
-            return (int) HashCode.Start.Hash<Process>(this.mProcess);
+            return HashCode.Start.Hash<Process>(this.mProcess);
         }
 
         public bool Equals(ProcessNode other)

@@ -344,7 +344,7 @@ namespace AOCrafter.Core {
 		public static ProcessList Search(ProcItem item, bool linkedOnly) {
 			string sql = "SELECT * FROM 'processes' WHERE result='{0}'";
 			if( linkedOnly )
-				sql += string.Format(" AND flags & {0}", 8);
+				sql += string.Format(" AND flags & {0}", (int)ProcessFlags.LinkProcess);
 			return Query(sql, item.Id);
 		}
 

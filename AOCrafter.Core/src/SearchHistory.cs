@@ -44,8 +44,7 @@ namespace AOCrafter.Core
                 document.Load("SearchHistory.xml");
                 lock (items)
                 {
-                    XmlNodeList elementsByTagName = document.GetElementsByTagName("String");
-                    foreach (XmlNode node in elementsByTagName)
+                    foreach (XmlNode node in document.GetElementsByTagName("String"))
                     {
                         items.Add(node.InnerText);
                     }

@@ -178,15 +178,15 @@ namespace Zenvodor.Data.AO
                 {
                     // Read items
                     valueCounter = 0; totalCounter = 0;
-                    int[] recordIds = rdb.GetRecordIds(1000020);
+                    int[] recordIds = rdb.GetRecordIds(ResourceType.Item);
                     progress.Status = "Extracting items from the Database";
-                    pd = progress.AddTask("Items extracted", recordIds.Length, GetPercent(1000020, types, rdb));
+                    pd = progress.AddTask("Items extracted", recordIds.Length, GetPercent(ResourceType.Item, types, rdb));
                     Application.DoEvents();
                     if (progress.Cancelled) throw new OperationCanceledException();
 
                     foreach (int id in recordIds)
                     {
-                        byte[] buffer = rdb.GetRecordData(1000020, id);
+                        byte[] buffer = rdb.GetRecordData(ResourceType.Item, id);
                         ItemInfo info = ItemParser.Parse(buffer);
                         info.Id = id;
                         info.Save(edb);
@@ -217,9 +217,9 @@ namespace Zenvodor.Data.AO
                 {
                     // Read nanos
                     valueCounter = 0; totalCounter = 0;
-                    int[] recordIds = rdb.GetRecordIds(1040005);
+                    int[] recordIds = rdb.GetRecordIds(ResourceType.Nano);
                     progress.Status = "Extracting Nano Programs from the Database";
-                    pd = progress.AddTask("Nano Programs extracted", recordIds.Length, GetPercent(1040005, types, rdb));
+                    pd = progress.AddTask("Nano Programs extracted", recordIds.Length, GetPercent(ResourceType.Nano, types, rdb));
                     // This divides the caller's refresh in place, so the smaller value carries
                     // into the perk and icon sections too. With refresh 100, nanos and perks
                     // update every 50 records and icons (after a further /5) every 10. A refresh
@@ -230,7 +230,7 @@ namespace Zenvodor.Data.AO
 
                     foreach (int id in recordIds)
                     {
-                        byte[] buffer = rdb.GetRecordData(1040005, id);
+                        byte[] buffer = rdb.GetRecordData(ResourceType.Nano, id);
                         ItemInfo info = ItemParser.Parse(buffer);
                         info.Id = id;
                         // Nano records go through the item parser, so their type is forced here
@@ -262,15 +262,15 @@ namespace Zenvodor.Data.AO
                 {
                     // Read perks
                     valueCounter = 0; totalCounter = 0;
-                    int[] recordIds = rdb.GetRecordIds(1000036);
+                    int[] recordIds = rdb.GetRecordIds(ResourceType.Perk);
                     progress.Status = "Extracting Perks from the Database";
-                    pd = progress.AddTask("Perks extracted", recordIds.Length, GetPercent(1000036, types, rdb));
+                    pd = progress.AddTask("Perks extracted", recordIds.Length, GetPercent(ResourceType.Perk, types, rdb));
                     Application.DoEvents();
                     if (progress.Cancelled) throw new OperationCanceledException();
 
                     foreach (int id in recordIds)
                     {
-                        byte[] buffer = rdb.GetRecordData(1000036, id);
+                        byte[] buffer = rdb.GetRecordData(ResourceType.Perk, id);
                         // The perk is added to the new database's cache before it is saved and
                         // disposed.
                         using (Perk perk = new Perk(id, buffer))
@@ -303,9 +303,9 @@ namespace Zenvodor.Data.AO
                 {
                     // Read icons
                     valueCounter = 0; totalCounter = 0;
-                    int[] recordIds = rdb.GetRecordIds(1010008);
+                    int[] recordIds = rdb.GetRecordIds(ResourceType.Icon);
                     progress.Status = "Extracting icons from Database";
-                    pd = progress.AddTask("Icons extracted", recordIds.Length, GetPercent(1010008, types, rdb));
+                    pd = progress.AddTask("Icons extracted", recordIds.Length, GetPercent(ResourceType.Icon, types, rdb));
                     // The division stacks on the earlier /2 when nanos are also selected.
                     refresh /= 5;   // Icons are easy to read
                     Application.DoEvents();
@@ -313,7 +313,7 @@ namespace Zenvodor.Data.AO
 
                     foreach (int id in recordIds)
                     {
-                        byte[] buffer = rdb.GetRecordData(1010008, id);
+                        byte[] buffer = rdb.GetRecordData(ResourceType.Icon, id);
                         Icon.Save(id, buffer, edb);
 
                         Application.DoEvents();
@@ -438,19 +438,19 @@ namespace Zenvodor.Data.AO
             double percent = 0, total = 0;
             if (Flag.IsSet(types, DataType.Items))
             {
-                total += rdb.GetRecordCount(1000020);
+                total += rdb.GetRecordCount(ResourceType.Item);
             }
             if (Flag.IsSet(types, DataType.Perks)) 
             {
-                total += rdb.GetRecordCount(1000036);
+                total += rdb.GetRecordCount(ResourceType.Perk);
             }
             if (Flag.IsSet(types, DataType.Nanos))
             {
-                total += rdb.GetRecordCount(1040005);
+                total += rdb.GetRecordCount(ResourceType.Nano);
             }
             if (Flag.IsSet(types, DataType.Icons))
             {
-                total += rdb.GetRecordCount(1010008);
+                total += rdb.GetRecordCount(ResourceType.Icon);
             }
             percent = rdb.GetRecordCount(type);
             // Each data section gets a share of 98 progress points in proportion to its record

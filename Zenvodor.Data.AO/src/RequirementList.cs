@@ -48,13 +48,13 @@ namespace Zenvodor.Data.AO
                             // unchanged.
                             if(reqOld.Operator == (int) OperatorKey.Eq) reqOld.Operator = (int) OperatorKey.NotEqual;
                             else if(reqOld.Operator == (int) OperatorKey.BitAnd) reqOld.Operator = (int) OperatorKey.NotBitAnd;
-                            else if(reqOld.Operator == 31) reqOld.Operator = 32;
-                            else if(reqOld.Operator == 33) reqOld.Operator = 34;
-                            else if(reqOld.Operator == 35) reqOld.Operator = 36;
-                            else if(reqOld.Operator == 91) reqOld.Operator = 101;
-                            else if(reqOld.Operator == 92) reqOld.Operator = 102;
-                            else if(reqOld.Operator == 7) reqOld.Operator = 8;
-                            else if(reqOld.Operator == 93) reqOld.Operator = 254;
+                            else if(reqOld.Operator == (int) OperatorKey.HasWornItem) reqOld.Operator = (int) OperatorKey.HasNotWornItem;
+                            else if(reqOld.Operator == (int) OperatorKey.HasWieldedItem) reqOld.Operator = (int) OperatorKey.HasNotWieldedItem;
+                            else if(reqOld.Operator == (int) OperatorKey.HasFormula) reqOld.Operator = (int) OperatorKey.HasNotFormula;
+                            else if(reqOld.Operator == (int) OperatorKey.HasRunningNano) reqOld.Operator = (int) OperatorKey.HasNotRunningNano;
+                            else if(reqOld.Operator == (int) OperatorKey.HasRunningNanoLine) reqOld.Operator = (int) OperatorKey.HasNotRunningNanoLine;
+                            else if(reqOld.Operator == (int) OperatorKey.HasItem) reqOld.Operator = (int) OperatorKey.HasNotItem;
+                            else if(reqOld.Operator == (int) OperatorKey.HasPerk) reqOld.Operator = (int) OperatorKey.HasNotPerk;
                             this[i - 1] = reqOld;
                         }
                         break;

@@ -104,44 +104,44 @@ namespace Zenvodor.Data.AO
                     // Each set bit of the value becomes a weapon type name from table 2013. When
                     // no bits are set, the enum name of the raw value is used instead.
                     int[] bits = Zenvodor.Utilities.Flag.GetBits(mValue);
-                    string str = string.Empty;
+                    string weaponTypes = string.Empty;
                     foreach(int i in bits)
                     {
-                        str += mOwner.Mmdb.GetString(2013, i) + " ";
+                        weaponTypes += mOwner.Mmdb.GetString(2013, i) + " ";
                     }
-                    if(string.IsNullOrEmpty(str))
+                    if(string.IsNullOrEmpty(weaponTypes))
                     {
-                        str = ItemFormatter.CleanEnum((WeaponType) mValue);
+                        weaponTypes = ItemFormatter.CleanEnum((WeaponType) mValue);
                     }
                     if(mOperator == (int) OperatorKey.BitAnd)
                     {
                         // Game text templates use "%s" as the slot for the inserted text. The
                         // English fallback is used when the table lacks the entry.
-                        string temp = mOwner.Mmdb.GetString(1005, 162952846);
-                        if(!string.IsNullOrEmpty(temp))
+                        string template = mOwner.Mmdb.GetString(1005, 162952846);
+                        if(!string.IsNullOrEmpty(template))
                         {
-                            return temp.Replace("%s", str);
+                            return template.Replace("%s", weaponTypes);
                         }
-                        return "Equiped " + str;
+                        return "Equiped " + weaponTypes;
                     }
                     else if(mOperator == (int) OperatorKey.NotBitAnd)
                     {
-                        string temp = mOwner.Mmdb.GetString(1005, 226077982);
-                        if(!string.IsNullOrEmpty(temp))
+                        string template = mOwner.Mmdb.GetString(1005, 226077982);
+                        if(!string.IsNullOrEmpty(template))
                         {
-                            return temp.Replace("%s", str);
+                            return template.Replace("%s", weaponTypes);
                         }
-                        return "Not Equiped " + str;
+                        return "Not Equiped " + weaponTypes;
                     }
                     break;
                 case AttributeKey.Expansion:
                     string exp = ItemFormatter.CleanEnum((ExpansionFlag) mValue);
                     if(mOperator == (int) OperatorKey.BitAnd)
                     {
-                        string temp = mOwner.Mmdb.GetString(1005, 146655790);
-                        if(!string.IsNullOrEmpty(temp))
+                        string template = mOwner.Mmdb.GetString(1005, 146655790);
+                        if(!string.IsNullOrEmpty(template))
                         {
-                            return temp.Replace("%s", exp);
+                            return template.Replace("%s", exp);
                         }
                         return exp;
                     }
@@ -274,20 +274,20 @@ namespace Zenvodor.Data.AO
                 case OperatorKey.HasWornItem:
                 case OperatorKey.HasWieldedItem:
                     {
-                        string temp = mOwner.Mmdb.GetString(1005, 237116148);
-                        if(!string.IsNullOrEmpty(temp))
+                        string template = mOwner.Mmdb.GetString(1005, 237116148);
+                        if(!string.IsNullOrEmpty(template))
                         {
-                            return temp.Replace("%s", ItemFormatter.GetItemLink(mValue, mOwner.Database));
+                            return template.Replace("%s", ItemFormatter.GetItemLink(mValue, mOwner.Database));
                         }
                         return "Wearing " + ItemFormatter.GetItemLink(mValue, mOwner.Database);
                     }
                 case OperatorKey.HasNotWornItem:
                 case OperatorKey.HasNotWieldedItem:
                     {
-                        string temp = mOwner.Mmdb.GetString(1005, 93771044);
-                        if(!string.IsNullOrEmpty(temp))
+                        string template = mOwner.Mmdb.GetString(1005, 93771044);
+                        if(!string.IsNullOrEmpty(template))
                         {
-                            return temp.Replace("%s", ItemFormatter.GetItemLink(mValue, mOwner.Database));
+                            return template.Replace("%s", ItemFormatter.GetItemLink(mValue, mOwner.Database));
                         }
                         return "Not wearing " + ItemFormatter.GetItemLink(mValue, mOwner.Database);
                     }
@@ -309,19 +309,19 @@ namespace Zenvodor.Data.AO
                     return string.Format("{0} {1}", mOwner.Mmdb.GetString(100, 39801003), ItemFormatter.GetPerkLink(mValue, mOwner.Database));
                 case OperatorKey.IsPerkLocked:
                     {
-                        string temp = mOwner.Mmdb.GetString(1005, 175924644);
-                        if(!string.IsNullOrEmpty(temp))
+                        string template = mOwner.Mmdb.GetString(1005, 175924644);
+                        if(!string.IsNullOrEmpty(template))
                         {
-                            return temp.Replace("%s", ItemFormatter.GetPerkLink(mValue, mOwner.Database));
+                            return template.Replace("%s", ItemFormatter.GetPerkLink(mValue, mOwner.Database));
                         }
                         return string.Format("Perk {0} locked.", ItemFormatter.GetPerkLink(mValue, mOwner.Database));
                     }
                 case OperatorKey.IsPerkUnlocked:
                     {
-                        string temp = mOwner.Mmdb.GetString(1005, 187467428);
-                        if(!string.IsNullOrEmpty(temp))
+                        string template = mOwner.Mmdb.GetString(1005, 187467428);
+                        if(!string.IsNullOrEmpty(template))
                         {
-                            return temp.Replace("%s", ItemFormatter.GetPerkLink(mValue, mOwner.Database));
+                            return template.Replace("%s", ItemFormatter.GetPerkLink(mValue, mOwner.Database));
                         }
                         return string.Format("Perk {0} unlocked.", ItemFormatter.GetPerkLink(mValue, mOwner.Database));
                     }

@@ -62,8 +62,7 @@ namespace Zenvodor.Data.AO
 			if (row.Count == 0)
 				return null;
 
-			Icon i = new Icon(row, db);
-			return i;
+			return new Icon(row, db);
 		}
 
 		public static void Save(int id, byte[] bytes)
@@ -117,8 +116,7 @@ namespace Zenvodor.Data.AO
 			{
 				// Keeps the UI responsive while a large page of icons is decoded.
 				Application.DoEvents();
-				Icon i = new Icon(row, db);
-				icons.Add(i);
+				icons.Add(new Icon(row, db));
 			}
 
 			return icons.ToArray();
@@ -153,11 +151,9 @@ namespace Zenvodor.Data.AO
 #region Helper methods
 		private static Bitmap FromByteArray(byte[] bytes)
 		{
-			Bitmap image = null;
 			// The stream is left open: GDI+ reads from it for as long as the bitmap lives.
 			MemoryStream stream = new MemoryStream(bytes);
-			image = (Bitmap)Bitmap.FromStream(stream);
-			return image;
+			return (Bitmap)Bitmap.FromStream(stream);
 		}
 		private static byte[] ToByteArray(Bitmap image)
 		{

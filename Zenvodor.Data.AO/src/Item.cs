@@ -39,8 +39,7 @@ namespace Zenvodor.Data.AO
             if (row.Count <= 0)
                 return null;
 
-            Item temp = new Item(row, db);
-            return temp;
+            return new Item(row, db);
         }
 
         // Overriden Save to provide a default database.

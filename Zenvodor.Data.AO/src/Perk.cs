@@ -99,8 +99,7 @@ namespace Zenvodor.Data.AO
             if (row.Count == 0)
                 return null;
 
-            Perk perk = new Perk(row, db);
-            return perk;
+            return new Perk(row, db);
         }
 
         public void Save()

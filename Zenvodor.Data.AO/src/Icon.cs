@@ -173,30 +173,30 @@ namespace Zenvodor.Data.AO
 			// 40x48 bitmap: left half on top, right half below.
 			if (image.Width == 80)
 			{
-				Rectangle rNw = new Rectangle(0, 0, 40, 24);
-				Bitmap nw = image.Clone(rNw, image.PixelFormat);
+				Rectangle halfArea = new Rectangle(0, 0, 40, 24);
+				Bitmap leftHalf = image.Clone(halfArea, image.PixelFormat);
 
 				// Rectangle now covers x 40..80, the right half.
-				rNw.Offset(40, 0);
-				Bitmap ne = image.Clone(rNw, image.PixelFormat);
+				halfArea.Offset(40, 0);
+				Bitmap rightHalf = image.Clone(halfArea, image.PixelFormat);
 
-				Bitmap n = new Bitmap(40, 48, image.PixelFormat);
+				Bitmap stacked = new Bitmap(40, 48, image.PixelFormat);
 
-				using (Graphics gfx = Graphics.FromImage(n))
+				using (Graphics gfx = Graphics.FromImage(stacked))
 				{
-					rNw.Offset(-40, 0);
-					gfx.DrawImageUnscaledAndClipped(nw, rNw);
+					halfArea.Offset(-40, 0);
+					gfx.DrawImageUnscaledAndClipped(leftHalf, halfArea);
 
 					// Moves the target to y 24..48 for the lower half.
-					rNw.Offset(0, 24);
-					gfx.DrawImageUnscaledAndClipped(ne, rNw);
+					halfArea.Offset(0, 24);
+					gfx.DrawImageUnscaledAndClipped(rightHalf, halfArea);
 				}
 
 				// The halves and the original image are released before the reference is replaced.
-				nw.Dispose();
-				ne.Dispose();
+				leftHalf.Dispose();
+				rightHalf.Dispose();
 				image.Dispose();
-				image = n;
+				image = stacked;
 			}
 
 			return true;

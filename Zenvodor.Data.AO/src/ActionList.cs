@@ -52,7 +52,7 @@ namespace Zenvodor.Data.AO
 
 			// The table name is the given prefix plus "_action_reqs", e.g. "items" gives
 			// "items_action_reqs".
-			SQLiteResults rows = mOwner.Database.Query("SELECT parent, key, value, operator FROM '{0}' WHERE owner='{1}'", "" + table + ActionList.mTable, mOwner.Id);
+			SQLiteResults rows = mOwner.Database.Query("SELECT parent, key, value, operator FROM '{0}' WHERE owner='{1}'", table + ActionList.mTable, mOwner.Id);
 			foreach (SQLiteResult row in rows)
 			{
 				int parent = Convert.ToInt32(row["parent"]);
@@ -70,19 +70,19 @@ namespace Zenvodor.Data.AO
 			if (mOwner.Database == null)
 				throw new DatabaseException("Database not initialized.");
 
-			foreach (KeyValuePair<int, RequirementList> r in this)
+			foreach (KeyValuePair<int, RequirementList> action in this)
 			{
-				foreach (Requirement r2 in r.Value)
+				foreach (Requirement req in action.Value)
 				{
 					var args = new[] {
 						new SQLiteArgument("owner", System.Data.DbType.Int32, mOwner.Id),
-						new SQLiteArgument("parent", System.Data.DbType.Int32, r.Key),
-						new SQLiteArgument("key", System.Data.DbType.Int32, r2.Key),
-						new SQLiteArgument("value", System.Data.DbType.Int32, r2.Value),
-						new SQLiteArgument("operator", System.Data.DbType.Int32, r2.Operator)
+						new SQLiteArgument("parent", System.Data.DbType.Int32, action.Key),
+						new SQLiteArgument("key", System.Data.DbType.Int32, req.Key),
+						new SQLiteArgument("value", System.Data.DbType.Int32, req.Value),
+						new SQLiteArgument("operator", System.Data.DbType.Int32, req.Operator)
 					};
 					// One row is written per requirement; actions with empty lists write nothing.
-					mOwner.Database.Update("" + table + ActionList.mTable, args);
+					mOwner.Database.Update(table + ActionList.mTable, args);
 				}
 			}
 		}
@@ -94,15 +94,15 @@ namespace Zenvodor.Data.AO
 				return null;
 
 			string result = string.Empty;
-			string r;
+			string reqs;
 			foreach (KeyValuePair<int, RequirementList> action in this)
 			{
 				if (action.Value.Count > 0)
 				{
-					r = action.Value.ToHtml(raw);
-					if (!string.IsNullOrEmpty(r))
+					reqs = action.Value.ToHtml(raw);
+					if (!string.IsNullOrEmpty(reqs))
 						result += string.Format("<div class='normal indent'>{0}<br>{1}</div><br>",
-							ItemFormatter.GetAction(action.Key), r);
+							ItemFormatter.GetAction(action.Key), reqs);
 				}
 			}
 

@@ -226,10 +226,10 @@ namespace Zenvodor.Data.AO
                     SQLiteResult result = new SQLiteResult();
                     for (i = 0; i < fCount; i++)
                     {
-                        string fName = reader.GetName(i).ToString();
-                        object obj = reader.GetValue(i);
+                        string fName = reader.GetName(i);
+                        object value = reader.GetValue(i);
 
-                        result.Add(fName, obj);
+                        result.Add(fName, value);
                     }
                     results.Add(result);
                 }

@@ -630,7 +630,7 @@ namespace Zenvodor.Data.AO
                     value = attr.ToString() + "%";
                     break;
                 default:
-                    value = ItemFormatter.GetAttrValue((int)attrKey, 255, attr, mMmdb).ToString();
+                    value = ItemFormatter.GetAttrValue((int)attrKey, 255, attr, mMmdb);
                     break;
             }
             return string.Format(format, label, value);

@@ -18,10 +18,10 @@ namespace Zenvodor.Data.AO
 		{
 			int matches = 0;
 		
-			int[] array = FromByteArray((byte[])args[0]);
+			int[] values = FromByteArray((byte[])args[0]);
 
-			foreach (int i in array)
-				if (i == Convert.ToInt32(args[1]))
+			foreach (int value in values)
+				if (value == Convert.ToInt32(args[1]))
 					matches++;
 
 			return matches;

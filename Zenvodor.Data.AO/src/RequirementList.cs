@@ -92,7 +92,7 @@ namespace Zenvodor.Data.AO
                         }
                         break;
                     default:
-                        string temp = req.ToHtml(raw);
+                        string term = req.ToHtml(raw);
                         // When no target has appeared yet, an implied "on self" header is
                         // prepended to the front of the output.
                         if(!targetShown)
@@ -104,9 +104,9 @@ namespace Zenvodor.Data.AO
                         // entry of the list.
                         if(i > 0 && lastOp != -1)
                         {
-                            temp += string.Format(" <i>{0}</i>", ItemFormatter.GetAttrOp(lastOp));    
+                            term += string.Format(" <i>{0}</i>", ItemFormatter.GetAttrOp(lastOp));    
                         }
-                        ret += string.Format("<div class='indent'>{0}</div>", temp);
+                        ret += string.Format("<div class='indent'>{0}</div>", term);
                         break;
                 }
             }

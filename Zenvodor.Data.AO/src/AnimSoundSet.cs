@@ -20,8 +20,8 @@ namespace Zenvodor.Data.AO
                 throw new DatabaseException("Database not initialized.");
             }
             List<AnimSoundSet> res = new List<AnimSoundSet>();
-            SQLiteResults data = db.Query("SELECT key, data FROM '{0}' WHERE owner='{1}'", table, owner);
-            foreach(SQLiteResult row in data)
+            SQLiteResults rows = db.Query("SELECT key, data FROM '{0}' WHERE owner='{1}'", table, owner);
+            foreach(SQLiteResult row in rows)
             {
                 AnimSoundSet anim = new AnimSoundSet();
                 anim.Key = Convert.ToInt32(row["key"]);

@@ -173,11 +173,11 @@ namespace Zenvodor.Data.AO
                 ResourceDatabase rdb = new ResourceDatabase(path);
                 pd.Finish();
 
-                int valueCounter, totalCounter;
+                int valueCounter;
                 if (Flag.IsSet(types, DataType.Items))
                 {
                     // Read items
-                    valueCounter = 0; totalCounter = 0;
+                    valueCounter = 0;
                     int[] recordIds = rdb.GetRecordIds(ResourceType.Item);
                     progress.Status = "Extracting items from the Database";
                     pd = progress.AddTask("Items extracted", recordIds.Length, GetPercent(ResourceType.Item, types, rdb));
@@ -197,7 +197,6 @@ namespace Zenvodor.Data.AO
                             throw new OperationCanceledException();
 
                         valueCounter++;
-                        totalCounter++;
                         // Counts below refresh that remain when the loop ends are never added.
                         // pd.Finish() after the loop completes the bar instead.
                         if (valueCounter >= refresh)
@@ -216,7 +215,7 @@ namespace Zenvodor.Data.AO
                 if (Flag.IsSet(types, DataType.Nanos))
                 {
                     // Read nanos
-                    valueCounter = 0; totalCounter = 0;
+                    valueCounter = 0;
                     int[] recordIds = rdb.GetRecordIds(ResourceType.Nano);
                     progress.Status = "Extracting Nano Programs from the Database";
                     pd = progress.AddTask("Nano Programs extracted", recordIds.Length, GetPercent(ResourceType.Nano, types, rdb));
@@ -244,7 +243,6 @@ namespace Zenvodor.Data.AO
                             throw new OperationCanceledException();
 
                         valueCounter++;
-                        totalCounter++;
                         if (valueCounter >= refresh)
                         {
                             pd.Value += valueCounter;
@@ -261,7 +259,7 @@ namespace Zenvodor.Data.AO
                 if (Flag.IsSet(types, DataType.Perks))
                 {
                     // Read perks
-                    valueCounter = 0; totalCounter = 0;
+                    valueCounter = 0;
                     int[] recordIds = rdb.GetRecordIds(ResourceType.Perk);
                     progress.Status = "Extracting Perks from the Database";
                     pd = progress.AddTask("Perks extracted", recordIds.Length, GetPercent(ResourceType.Perk, types, rdb));
@@ -285,7 +283,6 @@ namespace Zenvodor.Data.AO
                             throw new OperationCanceledException();
 
                         valueCounter++;
-                        totalCounter++;
                         if (valueCounter >= refresh)
                         {
                             pd.Value += valueCounter;
@@ -302,7 +299,7 @@ namespace Zenvodor.Data.AO
                 if (Flag.IsSet(types, DataType.Icons))
                 {
                     // Read icons
-                    valueCounter = 0; totalCounter = 0;
+                    valueCounter = 0;
                     int[] recordIds = rdb.GetRecordIds(ResourceType.Icon);
                     progress.Status = "Extracting icons from Database";
                     pd = progress.AddTask("Icons extracted", recordIds.Length, GetPercent(ResourceType.Icon, types, rdb));
@@ -321,7 +318,6 @@ namespace Zenvodor.Data.AO
                             throw new OperationCanceledException();
 
                         valueCounter++;
-                        totalCounter++;
                         if (valueCounter >= refresh)
                         {
                             pd.Value += valueCounter;

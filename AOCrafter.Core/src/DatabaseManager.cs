@@ -591,9 +591,9 @@ namespace AOCrafter.Core
             foreach (RequirementList reqs in item.Actions.Values)
                 CheckRequirements(reqs, ref items, ref nanos);
 
-            foreach (FunctionList funcss in item.Events.Values)
+            foreach (FunctionList functionList in item.Events.Values)
             {
-                foreach (List<Function> funcs in funcss.Values)
+                foreach (List<Function> funcs in functionList.Values)
                 {
                     foreach (Function func in funcs)
                     {

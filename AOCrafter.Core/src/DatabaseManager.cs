@@ -683,9 +683,6 @@ namespace AOCrafter.Core
             SQLiteDatabase db = DatabaseManager.ProcessDatabase;
             if (db == null) return null;
             
-            Stopwatch watch = new Stopwatch();
-            watch.Start();
-            
             List<DatabaseStatistics> output = new List<DatabaseStatistics>();
 
             SQLiteResult total = db.QuerySingle("SELECT COUNT(*) FROM 'tradeskills';");
@@ -711,7 +708,6 @@ namespace AOCrafter.Core
             if (items != null)
                 output.Add(new DatabaseStatistics("-- unused --", items.Count));
 
-            watch.Stop();
             return output;
         }
     }    

@@ -211,6 +211,16 @@ public class CoreTests : IClassFixture<CoreDatabase>
         // The source is primary: the plain bracer is needed at 0.5 x 150 only.
         Assert.Equal(new[] { 150, 75, 150 }, new[] { main.FinalSource.QL, main.FinalTarget.QL, main.FinalResult.QL });
         Assert.Equal(600, main.Skills[SkillName.Mechanical_Engineering].FinalValue);
+
+        // Both ways to the bracer etch the 201+ shard in a step they share. The selected one takes
+        // the shard at the QL itself; the other, calculated after it, stops at 200 with its plain
+        // bracer. The shared step keeps the values of the selected path.
+        Process alt = Process.Load(mDb.Alt);
+        Process direct = new Process { Source = Process.Load(mDb.Shard2).Source, Target = alt.Source, Result = alt.Result };
+        Tradeskill both = new Tradeskill(new ProcessList { direct, alt });
+        both.Calculate(250);
+        Process shared = both.Nodes.EnumProcesses().First().Process;
+        Assert.Equal(new[] { mDb.Shard2, 250, 750 }, new[] { shared.Id, shared.FinalResult.QL, shared.Skills[SkillName.Chemistry].FinalValue });
     }
 
     [Fact]

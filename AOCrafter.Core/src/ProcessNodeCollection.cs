@@ -38,12 +38,14 @@ namespace AOCrafter.Core
         /// <summary>
         /// Pumps the message loop for every node to keep the UI responsive. Link processes are
         /// calculated only at the top level. Child levels are driven by the final QL this node
-        /// produced.
+        /// produced. The selected node comes last, so a Process that its subtree shares with
+        /// another alternative keeps the values of the selected path.
         /// </summary>
         public void Calculate(int ql)
         {
-            foreach (ProcessNode node in this)
+            for (int i = 1; i <= this.Count; i++)
             {
+                ProcessNode node = base[(this.mSelectedIndex + i) % this.Count];
                 Application.DoEvents();
                 if (!node.Process.Flags.IsSet<ProcessFlags>(ProcessFlags.LinkProcess) || this.IsResult)
                 {
